@@ -22,7 +22,9 @@ public enum BorderType
 {
 	wrong = 0,
 	inner = 1,
-	outer = 2
+	outer = 2,
+	friendly = inner,
+	contested = outer
 }
 
 public enum GOLayer

@@ -1262,3 +1262,29 @@ public partial class GUILayout
 
 
 } // GUILayout
+
+public partial class GUILayout
+{
+	protected partial class LayoutEntry
+	{
+		/// <summary>
+		/// Takes the size range, then the style's stretching, then the options, which override both.
+		/// </summary>
+		public LayoutEntry (float _minWidth, float _maxWidth, float _minHeight, float _maxHeight, GUIStyle _style)
+		{
+			minWidth = _minWidth;
+			maxWidth = _maxWidth;
+			minHeight = _minHeight;
+			maxHeight = _maxHeight;
+			style = _style;
+			ApplyStyle (_style);
+		}
+
+		public LayoutEntry (float _minWidth, float _maxWidth, float _minHeight, float _maxHeight, GUIStyle _style, LayoutOption[] options)
+			: this (_minWidth, _maxWidth, _minHeight, _maxHeight, _style)
+		{
+			if (options != null)
+				ApplyOptions (options);
+		}
+	}
+}

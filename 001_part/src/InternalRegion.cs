@@ -229,6 +229,7 @@ public class InternalRegion : MapRegion {
 		for (int i = 0; i < count; i++) {
 			Person p = new Person();
 			p.m_Opinion = Population.instance.GetDefaultOpinionOfType(type);	
+			p.type = type;
 			p.education = education;
 			p.home = this;
 			p.UpdateFaction(factions);
