@@ -12,8 +12,8 @@ namespace Example
 	{
 		public const int kRegionCount = 12;
 		// Region number to map cell (column, row) and owner; 4 columns by 3 rows.
-		static readonly int[,] kCells = { { 0, 0 }, { 3, 0 }, { 1, 0 }, { 0, 1 }, { 2, 0 }, { 1, 1 }, { 0, 2 }, { 2, 1 }, { 1, 2 }, { 3, 1 }, { 2, 2 }, { 3, 2 }, { 3, 3 } };
-		static readonly int[][] kBorders = { new[] { 2, 3 }, new[] { 2, 4 }, new[] { 3, 5 }, new[] { 4, 5 }, new[] { 4, 7 }, new[] { 4, 1 }, new[] { 5, 6 }, new[] { 5, 7 }, new[] { 6, 8 }, new[] { 7, 8 }, new[] { 7, 9 }, new[] { 8, 10 }, new[] { 9, 10 }, new[] { 10, 11 }, new[] { 9, 11 }, new[] { 11, 12 } };
+		static readonly int[,] kCells = { { 0, 0 }, { 3, 0 }, { 1, 0 }, { 0, 1 }, { 2, 0 }, { 1, 1 }, { 0, 2 }, { 2, 1 }, { 1, 2 }, { 3, 1 }, { 2, 2 }, { 3, 2 }, { 0, 0 } };
+		static readonly int[][] kBorders = { new[] { 2, 3 }, new[] { 2, 4 }, new[] { 3, 5 }, new[] { 4, 5 }, new[] { 4, 7 }, new[] { 4, 1 }, new[] { 5, 6 }, new[] { 5, 7 }, new[] { 6, 8 }, new[] { 7, 8 }, new[] { 7, 9 }, new[] { 8, 10 }, new[] { 9, 10 }, new[] { 10, 11 }, new[] { 9, 11 }, new[] { 2, 12 }, new[] { 3, 12 } };
 		static readonly string[] kFactions = { "Labour", "Likud", "Shas", "Meretz", "Balad" };
 
 		public static GameObject Make(string name, Transform parent, params Type[] components)
@@ -187,6 +187,13 @@ namespace Example
 
 			// The managers.
 			GameObject game = Make("Game", null, typeof(MapManager), typeof(MapClicker), typeof(Population), typeof(PoliticalSettings), typeof(FiscalSettings), typeof(ActionMgr), typeof(FactionCardMgr));
+			Population population = (Population)game.GetComponent(typeof(Population));
+			Ethnic(population.ashkenaziModern, ReligiousStanding.Secular, MilPeace.Peaceful, LeftRight.Left, Nationalism.ABit);
+			Ethnic(population.ashkenaziOrthodox, ReligiousStanding.religious, MilPeace.DontCare, LeftRight.Right, Nationalism.More);
+			Ethnic(population.sephardicModern, ReligiousStanding.DontCare, MilPeace.Militant, LeftRight.Right, Nationalism.More);
+			Ethnic(population.sephardicOrthodox, ReligiousStanding.Fanatical, MilPeace.Militant, LeftRight.Right, Nationalism.Lots);
+			Ethnic(population.israeliArab, ReligiousStanding.DontCare, MilPeace.Peaceful, LeftRight.Left, Nationalism.None);
+			Ethnic(population.palArab, ReligiousStanding.religious, MilPeace.OffensiveMilitant, LeftRight.Left, Nationalism.None);
 			MapManager mm = (MapManager)game.GetComponent(typeof(MapManager));
 			mm.borderMaterials = borderMats;
 			mm.m_regionStrategicMat = strategic;
@@ -231,6 +238,11 @@ namespace Example
 			GameObject endTurn = Make("EndTurn", guiRoot, typeof(GUIText), typeof(EndTurn));
 			endTurn.transform.position = new Vector3(0.72f, 0.02f, 1);
 			endTurn.guiText.text = "End Turn";
+		}
+
+		static void Ethnic(Population.EthnicSettings e, ReligiousStanding r, MilPeace m, LeftRight p, Nationalism n)
+		{
+			e.religious = r; e.milPeace = m; e.political = p; e.nationalism = n;
 		}
 
 		static GameObject FactionItemPrefab(string name, Color barColor)

@@ -230,6 +230,7 @@ public class MapClicker : MonoBehaviour, IClickHandler
                     {
                         case Mode.kMainMode: {
                             MapManager.instance.selected = hitRegion;
+                            hitRegion.SendMessage("RegionWasClicked", null, SendMessageOptions.DontRequireReceiver);
                             break;
                         }
                         // A region click while a faction is wanted is ignored and the pick stays

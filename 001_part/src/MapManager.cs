@@ -276,7 +276,7 @@ public class MapManager : MonoBehaviourExt, IClickHandler {
 				"<p>"+desc+"</p>\n" +
 				"<h2>Domestic</h2>"+i.html+
 				"<h2>Faction Status</h2>"+factions.html+
-				"<a class=\"more\" href=\""+m_Selected.URLForMessage("UpgradeRegion")+"\">Upgrade Region</a>\n"+htmlFooter.text;
+				"<a class=\"more\" href=\""+m_Selected.URLForMessage("UpgradeInfrastructure")+"\">Upgrade Region</a>\n"+htmlFooter.text;
 		} else {
 			return html+"<h1>"+m_Selected.humanName+"</h1>\n" +
 				"<p>"+desc+"</p>\n" +

@@ -33,6 +33,7 @@ namespace UnityEngine
 			Time.time = 0; Time.deltaTime = 0;
 			Input.Reset();
 			Physics.Reset();
+			Random.seed = 12345;
 		}
 
 		/// <summary>Keeps an object and its children out of the scene, as a prefab asset.</summary>

@@ -330,7 +330,7 @@ namespace UnityEngine
 		public static float Lerp(float a, float b, float t) { return a + (b - a) * Clamp01(t); }
 	}
 
-	/// <summary>Seeded, so that a run can be repeated; the host may set seed.</summary>
+	/// <summary>Seeded, so that a run can be repeated; each new scene starts from the same seed.</summary>
 	public static class Random
 	{
 		static System.Random s_Random = new System.Random(12345);
