@@ -57,7 +57,7 @@ public class MapTests
 		Assert.Contains("<td>1</td><td>1</td>", Run.Sidebar);
 		run.Do("link Upgrade", "link Upgrade");
 		Assert.Equal(3, haifa.infrastructure);
-		Assert.Equal(2, haifa.perFarmerIncome);
+		Assert.Equal(3, haifa.perFarmerIncome);
 		Assert.DoesNotContain("UpgradeInfrastructure@", Run.Sidebar.Replace("Upgrade Region", ""));
 		Assert.Contains("Maximum infrastructure exceeded", run.Do("send /MapRelations/Regions/r_3 UpgradeInfrastructure"));
 		run.Do("link Upgrade", "link Upgrade");
