@@ -58,7 +58,7 @@ public class MapTests
 		run.Do("link Upgrade", "link Upgrade");
 		Assert.Equal(3, haifa.infrastructure);
 		Assert.Equal(3, haifa.perFarmerIncome);
-		Assert.DoesNotContain("UpgradeInfrastructure@", Run.Sidebar.Replace("Upgrade Region", ""));
+		Assert.Contains("<th>Infrastructure</th><td>3</td><td>4</td><td>&nbsp;", Run.Sidebar);
 		Assert.Contains("Maximum infrastructure exceeded", run.Do("send /MapRelations/Regions/r_3 UpgradeInfrastructure"));
 		run.Do("link Upgrade", "link Upgrade");
 		Assert.Equal(2, haifa.education);
