@@ -166,6 +166,18 @@ namespace Example
 			if (words.Length < 3) { output.WriteLine("send PATH MESSAGE [ARG]"); return; }
 			GameObject go = Find(words[1]);
 			if (go == null) return;
+			string rest = string.Join(" ", words, 2, words.Length - 2);
+			// A context menu item, as the editor offered it, names its method.
+			foreach (Component c in go.GetComponents(typeof(MonoBehaviour)))
+				foreach (MethodInfo m in c.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+				{
+					ContextMenu menu = (ContextMenu)Attribute.GetCustomAttribute(m, typeof(ContextMenu));
+					if (menu != null && (rest == menu.menuItem || rest.StartsWith(menu.menuItem + " ")))
+					{
+						words = (words[0] + " " + words[1] + " " + m.Name + rest.Substring(menu.menuItem.Length)).Split(new char[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+						break;
+					}
+				}
 			if (words.Length == 3) { go.SendMessage(words[2]); return; }
 			string arg = string.Join(" ", words, 3, words.Length - 3);
 			int i; float f;

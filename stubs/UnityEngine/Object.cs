@@ -258,7 +258,11 @@ namespace UnityEngine
 	[AttributeUsage(AttributeTargets.Class)]
 	public sealed class AddComponentMenu : Attribute { public AddComponentMenu(string menuName) { } }
 	[AttributeUsage(AttributeTargets.Method)]
-	public sealed class ContextMenu : Attribute { public ContextMenu(string name) { } }
+	public sealed class ContextMenu : Attribute
+	{
+		public readonly string menuItem;
+		public ContextMenu(string name) { menuItem = name; }
+	}
 	[AttributeUsage(AttributeTargets.Field)]
 	public sealed class HideInInspector : Attribute { }
 	[AttributeUsage(AttributeTargets.Class)]
