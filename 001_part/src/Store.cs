@@ -42,7 +42,6 @@ public static class Store
 	public static void Freeze (object value, Stream stream)
 	{
 		XmlWriterSettings settings = new XmlWriterSettings ();
-		settings.Indent = true;
 		settings.Encoding = new UTF8Encoding (false);
 		using (XmlWriter w = XmlWriter.Create (stream, settings)) {
 			w.WriteStartElement ("plist");
