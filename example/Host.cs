@@ -233,6 +233,8 @@ namespace Example
 			if (value == null) return "null";
 			if (value is string) return "\"" + value + "\"";
 			if (value is Script) return "Script " + ((Script)value).name;
+			if (value is Renderer && (Renderer)value != null) return value + ", material " + Format(((Renderer)value).sharedMaterial);
+			if (value is TextMesh && (TextMesh)value != null) return value + ", text " + Format(((TextMesh)value).text);
 			if (value is UnityEngine.Object && (UnityEngine.Object)value == null) return "null (destroyed)";
 			if (value is IDictionary)
 			{

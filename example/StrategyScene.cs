@@ -234,6 +234,11 @@ namespace Example
 			ffl.friendly = FactionItemPrefab("FriendlyItem", new Color(0.5f, 1, 0, 1));
 			ffl.maybe = FactionItemPrefab("MaybeItem", new Color(1, 1, 0, 1));
 
+			// A button that runs the first faction's action, as ExecuteAction does.
+			GameObject execute = Make("ExecuteSubvert", guiRoot, typeof(GUIText), typeof(ExecuteAction));
+			execute.transform.position = new Vector3(0.72f, 0.06f, 1);
+			((ExecuteAction)execute.GetComponent(typeof(ExecuteAction))).action = (FactionAction)GameObject.Find("/Factions/Labour/Subvert").GetComponent(typeof(FactionAction));
+
 			// A click on End Turn ends the turn; it starts last, so its turn at start runs once all else has started.
 			GameObject endTurn = Make("EndTurn", guiRoot, typeof(GUIText), typeof(EndTurn));
 			endTurn.transform.position = new Vector3(0.72f, 0.02f, 1);

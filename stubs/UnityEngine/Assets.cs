@@ -67,7 +67,7 @@ namespace UnityEngine
 		public bool SetPass(int pass) { GL.Record("pass", name + " " + pass); return true; }
 		public void SetColor(string propertyName, Color c) { m_Colors[propertyName] = c; if (propertyName == "_Color") color = c; }
 		public Color GetColor(string propertyName) { Color c; return m_Colors.TryGetValue(propertyName, out c) ? c : propertyName == "_Color" ? color : Color.clear; }
-		public override string ToString() { return name + " " + color; }
+		public override string ToString() { return name + " " + color + ((object)mainTexture == null ? "" : ", texture " + mainTexture.name); }
 		public void Lerp(Material start, Material end, float t)
 		{
 			color = Color.Lerp(start.color, end.color, t);

@@ -70,7 +70,7 @@ namespace UnityEngine
 			foreach (MonoBehaviour b in LiveBehaviours())
 				if (b.enabled && !b.m_Destroyed) Call(b, "Update", null);
 			foreach (Invocation inv in s_Invokes.ToArray())
-				if (Time.time >= inv.at - 1e-6f)
+				if (Time.time >= inv.at - 1e-4f)
 				{
 					s_Invokes.Remove(inv);
 					if (!inv.target.m_Destroyed) Call(inv.target, inv.method, null);
@@ -100,7 +100,7 @@ namespace UnityEngine
 		static bool IsDue(Coroutine co)
 		{
 			if (co.waitingOn is Coroutine) return ((Coroutine)co.waitingOn).done;
-			return co.lastFrame < s_Frame && Time.time >= co.resumeAt - 1e-6f;
+			return co.lastFrame < s_Frame && Time.time >= co.resumeAt - 1e-4f;
 		}
 
 		internal static bool IsLive(GameObject go) { return !go.m_IsPrefab && !go.m_Destroyed && go.active; }
