@@ -234,6 +234,7 @@ namespace Example
 			if (value is string) return "\"" + value + "\"";
 			if (value is Script) return "Script " + ((Script)value).name;
 			if (value is Renderer && (Renderer)value != null) return value + ", material " + Format(((Renderer)value).sharedMaterial);
+			if (value is Mesh && (Mesh)value != null) return value + ", " + ((Mesh)value).vertices.Length + " vertices, " + ((Mesh)value).triangles.Length / 3 + " triangles";
 			if (value is TextMesh && (TextMesh)value != null) return value + ", text " + Format(((TextMesh)value).text);
 			if (value is UnityEngine.Object && (UnityEngine.Object)value == null) return "null (destroyed)";
 			if (value is IDictionary)

@@ -209,7 +209,7 @@ namespace UnityEngine
 		public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null); }
 		public Coroutine StartCoroutine(string methodName, object value)
 		{
-			MethodInfo m = Messages.FindMethod(GetType(), methodName);
+			MethodInfo m = Messages.FindMethod(GetType(), methodName, value == null ? 0 : 1);
 			if (m == null)
 			{
 				Debug.LogError("Coroutine '" + methodName + "' couldn't be started!", this);

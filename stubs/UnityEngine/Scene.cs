@@ -146,7 +146,7 @@ namespace UnityEngine
 		/// <summary>Calls a method of a behaviour by name, if it has one; an exception is logged and the game goes on.</summary>
 		internal static bool Call(MonoBehaviour b, string method, object[] args)
 		{
-			MethodInfo m = Messages.FindMethod(b.GetType(), method, args == null ? 1 : args.Length);
+			MethodInfo m = Messages.FindMethod(b.GetType(), method, args == null ? 0 : args.Length);
 			if (m == null) return false;
 			if (args != null && args.Length > 1)
 			{
@@ -353,12 +353,19 @@ namespace UnityEngine
 	/// <summary>SendMessage and BroadcastMessage by reflection, private methods included.</summary>
 	public static class Messages
 	{
-		public static MethodInfo FindMethod(Type type, string name, int maxParameters = 1)
+		/// <summary>The most derived method of that name, preferring the overload that takes as many
+		/// parameters as are given.</summary>
+		public static MethodInfo FindMethod(Type type, string name, int parameters = 1)
 		{
+			MethodInfo found = null;
 			for (Type t = type; t != null && t != typeof(MonoBehaviour); t = t.BaseType)
 				foreach (MethodInfo m in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-					if (m.Name == name && m.GetParameters().Length <= maxParameters) return m;
-			return null;
+				{
+					if (m.Name != name || m.GetParameters().Length > Math.Max(parameters, 1)) continue;
+					if (m.GetParameters().Length == parameters) return m;
+					if (found == null) found = m;
+				}
+			return found;
 		}
 
 		internal static void Invoke(MonoBehaviour b, MethodInfo m, object[] args)
@@ -414,7 +421,7 @@ namespace UnityEngine
 			{
 				MonoBehaviour b = c as MonoBehaviour;
 				if (b == null) continue;
-				MethodInfo m = FindMethod(b.GetType(), name);
+				MethodInfo m = FindMethod(b.GetType(), name, hasValue ? 1 : 0);
 				if (m == null) continue;
 				any = true;
 				Invoke(b, m, hasValue ? new object[] { value } : null);
