@@ -81,7 +81,13 @@ namespace Example
 					Execute("up");
 					break;
 				case "where": Where(rest); break;
-				case "key": Input.SetKey(rest, true); Frame(); Input.SetKey(rest, false); Frame(); break;
+				case "key":
+					Input.SetKey(rest, true);
+					if (gui != null) gui.Key(rest);
+					Frame();
+					Input.SetKey(rest, false);
+					Frame();
+					break;
 				case "hold": Input.SetKey(rest, true); Frame(); break;
 				case "release": Input.SetKey(rest, false); Frame(); break;
 				case "axis": Input.SetAxis(words[1], Number(words[2])); break;

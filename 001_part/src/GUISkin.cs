@@ -45,6 +45,19 @@ public class GUISkin : ScriptableObject
 	/// </summary>
 	public static GUIStyle none = MakeStyle ("none", false, 0);
 
+	/// <summary>
+	/// Scrollbars are 16 pixels across with 16-pixel steppers, and slider knobs 12 pixels long.
+	/// </summary>
+	public GUISkin ()
+	{
+		scrollbarHorizontal.layout.height = scrollbarHorizontalKnob.layout.height = 16;
+		scrollbarHorizontalLeft.layout.width = scrollbarHorizontalRight.layout.width = 16;
+		scrollbarVertical.layout.width = scrollbarVerticalKnob.layout.width = 16;
+		scrollbarVerticalUp.layout.height = scrollbarVerticalDown.layout.height = 16;
+		sliderHorizontalKnob.layout.padding = new GUIStyle.OffsetRect (6, 6, 0, 0);
+		sliderVerticalKnob.layout.padding = new GUIStyle.OffsetRect (0, 0, 6, 6);
+	}
+
 	static GUIStyle MakeStyle (string name, bool background, int padding)
 	{
 		GUIStyle style = new GUIStyle ();

@@ -3,6 +3,7 @@
 // with a fixed-width font so that layout can be computed. Event carries the input of one GUI pass.
 using System;
 using System.Collections.Generic;
+using System.Runtime.CompilerServices;
 
 namespace UnityEngine
 {
@@ -48,18 +49,35 @@ namespace UnityEngine
 		public override string ToString() { return type + " " + mousePosition; }
 	}
 
-	/// <summary>An int from a variable's value.</summary>
+	/// <summary>An int for a control: a variable passed by ref gives the same int whatever its value,
+	/// as the engine hashed the variable's place; a string or an object gives one from its value.
+	/// The place of a field of the object that the host runs the GUI for (owner) is taken relative
+	/// to that object, so that it holds when the garbage collector moves the object.</summary>
 	public static class Hash
 	{
+		/// <summary>Set by the host: the object whose fields the GUI passes by ref.</summary>
+		public static object owner;
+		sealed class RawData { public byte data; }
+
 		static int Mix(int h) { unchecked { return (h * 16777619) ^ 0x5bd1e995; } }
-		public static int Get(ref Vector3 v) { return Mix(v.GetHashCode()); }
-		public static int Get(ref Vector2 v) { return Mix(v.GetHashCode()); }
-		public static int Get(ref Rect r) { return Mix(r.GetHashCode()); }
-		public static int Get(ref float v) { return Mix(v.GetHashCode()); }
-		public static int Get(ref int v) { return Mix(v); }
-		public static int Get(ref bool v) { return Mix(v ? 1 : 2); }
+		static int Place<T>(ref T variable)
+		{
+			ref byte place = ref Unsafe.As<T, byte>(ref variable);
+			if (owner != null)
+			{
+				long offset = (long)Unsafe.ByteOffset(ref Unsafe.As<RawData>(owner).data, ref place);
+				if (offset >= 0 && offset < 65536) return Mix((int)offset + 0x10000000);
+			}
+			return Mix(Unsafe.ByteOffset(ref Unsafe.NullRef<byte>(), ref place).GetHashCode());
+		}
+		public static int Get(ref Vector3 v) { return Place(ref v); }
+		public static int Get(ref Vector2 v) { return Place(ref v); }
+		public static int Get(ref Rect r) { return Place(ref r); }
+		public static int Get(ref float v) { return Place(ref v); }
+		public static int Get(ref int v) { return Place(ref v); }
+		public static int Get(ref bool v) { return Place(ref v); }
+		public static int GetString(ref string s) { return Place(ref s); }
 		public static int Get(string s) { return Mix(s == null ? 0 : s.GetHashCode()); }
-		public static int GetString(ref string s) { return Get(s); }
 		public static int Get(Object o) { return Mix((object)o == null ? 0 : o.GetHashCode()); }
 	}
 
@@ -86,13 +104,21 @@ namespace UnityEngine
 		public static void Repaint() { repaints++; }
 
 		static string TextureName(Texture t) { return (object)t == null ? "null" : t.name != "" ? t.name : t.GetType().Name; }
-		public static void DrawGUITexture(Rect r, Texture t) { draws.Add(new Draw { kind = "texture", rect = r, text = TextureName(t) }); }
+		/// <summary>Drawn to the screen, a rect is kept in screen pixels (through the projection and
+		/// viewport); drawn into a render texture, in that texture's pixels.</summary>
+		static void Add(string kind, Rect r, string text)
+		{
+			if ((object)RenderTexture.active != null) kind += " (in " + RenderTexture.active.width + "x" + RenderTexture.active.height + " buffer)";
+			else r = GL.ToScreen(r);
+			draws.Add(new Draw { kind = kind, rect = r, text = text });
+		}
+		public static void DrawGUITexture(Rect r, Texture t) { Add("texture", r, TextureName(t)); }
 		public static void DrawGUITexture(Rect r, Texture t, Material m) { DrawGUITexture(r, t); }
 		public static void DrawGUITexture(Rect r, Texture t, Rect uv, int left, int right, int top, int bottom) { DrawGUITexture(r, t); }
 		public static void DrawGUITexture(Rect r, Texture t, int left, int right, int top, int bottom, Material m) { DrawGUITexture(r, t); }
 		public static void DrawText(Rect r, string text, TextAnchor anchor, bool wordWrap, TextClipping clipping)
 		{
-			draws.Add(new Draw { kind = "text", rect = r, text = text });
+			Add("text", r, text);
 		}
 
 		/// <summary>One line per newline, each character the same width.</summary>
@@ -140,13 +166,26 @@ namespace UnityEngine
 		public static void Vertex(Vector3 v) { Vertex3(v.x, v.y, v.z); }
 		public static void MultiTexCoord2(int unit, float x, float y) { Record("texcoord", unit + " " + x + " " + y); }
 		public static void MultiTexCoord(int unit, Vector3 v) { MultiTexCoord2(unit, v.x, v.y); }
-		public static void PushMatrix() { Record("push", ""); }
-		public static void PopMatrix() { Record("pop", ""); }
+		static Matrix4x4 s_Projection = Matrix4x4.Ortho(0, Screen.width, 0, Screen.height, -1, 100);
+		static Rect s_Viewport = new Rect(0, 0, Screen.width, Screen.height);
+		static readonly Stack<Matrix4x4> s_Stack = new Stack<Matrix4x4>();
+
+		/// <summary>A rect in the current projection, in screen pixels of the current viewport.</summary>
+		internal static Rect ToScreen(Rect r)
+		{
+			float left = (-1 - s_Projection.m03) / s_Projection.m00, right = (1 - s_Projection.m03) / s_Projection.m00;
+			float bottom = (-1 - s_Projection.m13) / s_Projection.m11, top = (1 - s_Projection.m13) / s_Projection.m11;
+			float sx = s_Viewport.width / (right - left), sy = s_Viewport.height / (top - bottom);
+			return new Rect(s_Viewport.x + (r.x - left) * sx, s_Viewport.y + (r.y - bottom) * sy, r.width * sx, r.height * sy);
+		}
+
+		public static void PushMatrix() { Record("push", ""); s_Stack.Push(s_Projection); }
+		public static void PopMatrix() { Record("pop", ""); if (s_Stack.Count > 0) s_Projection = s_Stack.Pop(); }
 		public static void LoadOrtho() { Record("ortho", ""); }
-		public static void LoadIdentity() { Record("identity", ""); }
-		public static void LoadProjectionMatrix(Matrix4x4 m) { Record("projection", ""); }
+		public static void LoadIdentity() { Record("identity", ""); s_Projection = Matrix4x4.Ortho(-1, 1, -1, 1, -1, 100); }
+		public static void LoadProjectionMatrix(Matrix4x4 m) { Record("projection", ""); s_Projection = m; }
 		public static void Clear(bool clearDepth, bool clearColor, Color backgroundColor) { Record("clear", backgroundColor.ToString()); }
-		public static void Viewport(Rect r) { Record("viewport", r.ToString()); }
+		public static void Viewport(Rect r) { Record("viewport", r.ToString()); s_Viewport = r; }
 		public static void Scissor(Rect r) { Record("scissor", r.ToString()); }
 		public static void DisableScissor() { Record("noscissor", ""); }
 	}
