@@ -41,6 +41,7 @@ public class _Hash
 		
 		int r = firstFree;
 		node = new IDNode();
+		node.current = 1;
 		node.contents.Add(firstFree);
 		list[hash] = node;
 		firstFree++;
