@@ -6,12 +6,6 @@ public class FactionTests
 {
 	const string kItems = "/GUICamera/FactionList/";
 
-	static void Click(Run run, string path)
-	{
-		string[] xy = run.Do("where " + path).Trim().Split(' ');
-		run.Do("click " + xy[0] + " " + xy[1]);
-	}
-
 	static string Html(Run run, string path) { return ((HTMLTexture)run.Get<GUITexture>(path).texture).html; }
 
 	[Fact]
@@ -37,13 +31,13 @@ public class FactionTests
 	public void TheCardShowsTheFactionAndHidesWhenARegionIsSelected()
 	{
 		Run run = new Run("strategy");
-		Click(run, kItems + "FriendlyItem(Clone)");
+		run.Click(kItems + "FriendlyItem(Clone)");
 		Assert.Equal("Labour", FactionCardMgr.instance.selected.factionName);
 		string card = Html(run, "/GUI/FactionCard");
 		Assert.Contains("<h1>Labour</h1>", card);
 		Assert.Contains("kibbutz", card);
 		Assert.Contains(">Subvert</a>", card);
-		Click(run, "/landscape/Regions/r_3");
+		run.Click("/landscape/Regions/r_3");
 		Assert.Null(FactionCardMgr.instance.selected);
 		Assert.Null(GameObject.Find("/GUI/FactionCard"));
 		Assert.Equal("about:blank", ((HTMLTexture)FactionCardMgr.instance.card.texture).url);
@@ -53,21 +47,21 @@ public class FactionTests
 	public void SubvertAsksForAFactionIgnoresRegionsAndReports()
 	{
 		Run run = new Run("strategy");
-		Click(run, kItems + "FriendlyItem(Clone)");
+		run.Click(kItems + "FriendlyItem(Clone)");
 		run.Do("link Subvert");
 		Assert.Null(FactionCardMgr.instance.selected);
 		Assert.Contains("Pick Faction:", Html(run, "/GUI/StatusWindow"));
-		Click(run, "/landscape/Regions/r_3");
+		run.Click("/landscape/Regions/r_3");
 		Assert.Null(MapManager.instance.selected);
 		Assert.Contains("Pick Faction:", Html(run, "/GUI/StatusWindow"));
-		Click(run, kItems + "MaybeItem(Clone)");
+		run.Click(kItems + "MaybeItem(Clone)");
 		run.Do("frames 1");
 		Assert.Contains("<p>Shas subverted</p>", Html(run, "/GUI/StatusWindow"));
 		Assert.Null(FactionCardMgr.instance.selected);
 		run.Do("wait 3");
 		Assert.False(ActionMgr.instance.visible);
 		// Back in main mode, a faction click shows its card again.
-		Click(run, kItems + "MaybeItem(Clone)");
+		run.Click(kItems + "MaybeItem(Clone)");
 		Assert.Equal("Shas", FactionCardMgr.instance.selected.factionName);
 	}
 
@@ -76,14 +70,14 @@ public class FactionTests
 	{
 		Run run = new Run("strategy");
 		Assert.Equal("Subvert", run.Get<GUIText>("/GUI/ExecuteSubvert").text);
-		Click(run, "/GUI/ExecuteSubvert");
+		run.Click("/GUI/ExecuteSubvert");
 		Assert.True(ActionMgr.instance.visible);
 		Assert.Contains("Pick Faction:", Html(run, "/GUI/StatusWindow"));
 
 		MapClicker.Retval pick = MapClicker.PickRegion();
-		Click(run, kItems + "MaybeItem(Clone)");
+		run.Click(kItems + "MaybeItem(Clone)");
 		Assert.Null(FactionCardMgr.instance.selected);
-		Click(run, "/landscape/Regions/r_5");
+		run.Click("/landscape/Regions/r_5");
 		run.Do("frames 1");
 		Assert.Equal("r_5", ((MapRegion)pick.value).name);
 		Assert.Null(MapManager.instance.selected);

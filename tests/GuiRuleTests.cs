@@ -21,18 +21,11 @@ public class GuiRuleTests
 		return e;
 	}
 
-	static string Log(Action call)
-	{
-		int from = Debug.lines.Count;
-		call();
-		return string.Join("\n", Debug.lines.GetRange(from, Debug.lines.Count - from));
-	}
-
 	[Fact]
 	public void ClipRectsMustBalanceAndClipToTheirParent()
 	{
-		Assert.Contains("GUI Error: You are pushing more cliprects than you are popping", Log(() => Pass(EventType.Repaint, 0, 0, () => ClipRect.Push(new Rect(0, 0, 10, 10)))));
-		Assert.Equal("", Log(() => Pass(EventType.Repaint, 0, 0, () => { GUI.PushClip(new Rect(5, 5, 10, 10)); GUI.PopClip(); })));
+		Assert.Contains("GUI Error: You are pushing more cliprects than you are popping", Run.Log(() => Pass(EventType.Repaint, 0, 0, () => ClipRect.Push(new Rect(0, 0, 10, 10)))));
+		Assert.Equal("", Run.Log(() => Pass(EventType.Repaint, 0, 0, () => { GUI.PushClip(new Rect(5, 5, 10, 10)); GUI.PopClip(); })));
 		bool inside = true, outside = true;
 		Vector2 local = Vector2.zero;
 		Pass(EventType.MouseDown, 120, 130, () =>

@@ -5,13 +5,6 @@ using Xunit;
 
 public class GuiTests
 {
-	static string Log(Action call)
-	{
-		int from = Debug.lines.Count;
-		call();
-		return string.Join("\n", Debug.lines.GetRange(from, Debug.lines.Count - from));
-	}
-
 	[Fact]
 	public void DragWindowsMoveByTheDragAndDrawIntoTheirOwnBuffers()
 	{

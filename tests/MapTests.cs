@@ -4,19 +4,13 @@ using Xunit;
 
 public class MapTests
 {
-	static void Click(Run run, string path)
-	{
-		string[] xy = run.Do("where " + path).Trim().Split(' ');
-		run.Do("click " + xy[0] + " " + xy[1]);
-	}
-
 	static string Mat(Run run, string path) { return run.Get<Renderer>(path).sharedMaterial.name; }
 
 	[Fact]
 	public void ClickingARegionSelectsItAndShowsItsZone()
 	{
 		Run run = new Run("strategy");
-		Click(run, "/landscape/Regions/r_3");
+		run.Click("/landscape/Regions/r_3");
 		Assert.Equal("r_3", MapManager.instance.selected.name);
 		string sidebar = Run.Sidebar;
 		Assert.Contains("<h1>Zone: Haifa</h1>", sidebar);
@@ -25,7 +19,7 @@ public class MapTests
 		run.Do("frames 10");
 		Assert.Equal("regionSelected", Mat(run, "/landscape/Regions/r_3"));
 
-		Click(run, "/landscape/Regions/r_5");
+		run.Click("/landscape/Regions/r_5");
 		run.Do("frames 10");
 		Assert.Contains("Zone: Central", Run.Sidebar);
 		Assert.Equal("regionStrategic", Mat(run, "/landscape/Regions/r_3"));
@@ -36,10 +30,10 @@ public class MapTests
 	public void ClicksOnForeignRegionsTheSidebarAndEmptyGround()
 	{
 		Run run = new Run("strategy");
-		Click(run, "/landscape/Regions/r_12");
+		run.Click("/landscape/Regions/r_12");
 		Assert.Contains("<h1>Egypt</h1>", Run.Sidebar);
 		Assert.DoesNotContain("Domestic", Run.Sidebar);
-		Click(run, "/GUI/Sidebar");
+		run.Click("/GUI/Sidebar");
 		run.Do("click 10 10");
 		Assert.Equal("r_12", MapManager.instance.selected.name);
 	}
@@ -49,7 +43,7 @@ public class MapTests
 	{
 		Run run = new Run("strategy");
 		InternalRegion haifa = run.Get<InternalRegion>("/MapRelations/Regions/r_3");
-		Click(run, "/landscape/Regions/r_3");
+		run.Click("/landscape/Regions/r_3");
 		run.Do("link Upgrade Region");
 		Assert.Equal(1, haifa.infrastructure);
 		Assert.Equal("asphaltRoad", Mat(run, "/landscape/Roads/r_3_1"));
@@ -74,7 +68,7 @@ public class MapTests
 		run.Do("frames 20");
 		Assert.Equal(BorderType.contested, border.type);
 		Assert.Equal("borderContested", Mat(run, "/landscape/Borders/b_4_5"));
-		Click(run, "/landscape/Regions/r_4");
+		run.Click("/landscape/Regions/r_4");
 		run.Do("frames 20");
 		Assert.Equal(RegionOwner.kIsrael, run.Get<MapRegion>("/MapRelations/Regions/r_4").owner);
 		Assert.Equal(BorderType.friendly, border.type);

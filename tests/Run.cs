@@ -26,6 +26,21 @@ public class Run
 		return output.ToString();
 	}
 
+	/// <summary>Clicks the centre of the collider or GUI element at the path.</summary>
+	public void Click(string path)
+	{
+		string[] xy = Do("where " + path).Trim().Split(' ');
+		Do("click " + xy[0] + " " + xy[1]);
+	}
+
+	/// <summary>What the engine logged while the call ran.</summary>
+	public static string Log(System.Action call)
+	{
+		int from = Debug.lines.Count;
+		call();
+		return string.Join("\n", Debug.lines.GetRange(from, Debug.lines.Count - from));
+	}
+
 	public T Get<T>(string path) where T : Component
 	{
 		GameObject go = GameObject.Find(path);

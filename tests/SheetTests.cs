@@ -77,9 +77,7 @@ public class SheetTests
 		go.active = false;
 		OptionSheet sheet = (OptionSheet)go.AddComponent(typeof(OptionSheet));
 		if (xml != null) sheet.sheetSource = new Script("broken", xml);
-		int from = Debug.lines.Count;
-		go.active = true;
-		return string.Join("\n", Debug.lines.GetRange(from, Debug.lines.Count - from));
+		return Run.Log(() => go.active = true);
 	}
 
 	[Fact]

@@ -65,14 +65,7 @@ public class TimelineTests
 		Assert.Null(list[2]);
 		MonoBehaviourExt d = Action(door);
 		for (int i = 2; i < 100; i++) list[i] = d;
-		Assert.Contains("already has 100 (max) actions", Log(() => door.AddActionToState(b, "Open", null)));
-	}
-
-	static string Log(System.Action call)
-	{
-		int from = Debug.lines.Count;
-		call();
-		return string.Join("\n", Debug.lines.GetRange(from, Debug.lines.Count - from));
+		Assert.Contains("already has 100 (max) actions", Run.Log(() => door.AddActionToState(b, "Open", null)));
 	}
 
 	[Fact]
