@@ -17,6 +17,10 @@ public class GuiTests
 		Assert.Contains("texture (x:200.0, y:318.0, width:200.0, height:120.0) RenderTexture", log);
 		Assert.Contains("Auto-Layouted", log);
 		Assert.Equal(0, RenderTexture.temporaryCount);
+		// A press inside the second window drags that one, not the first.
+		run.Do("mouse 550 370", "down", "mouse 530 360", "up");
+		Assert.Equal(new Rect(380, 490, 200, 120), t.win2);
+		Assert.Equal(new Rect(200, 550, 200, 120), t.win1);
 		// The laid-out window is dragged the same way, by its border beside its buttons.
 		log = run.Do("mouse 103 162", "down", "mouse 113 152", "up");
 		Assert.Equal(new Rect(110, 290, 150, 100), t.win3);

@@ -122,8 +122,8 @@ public class EditorGUI : GUI
 	{
 		DragWindow win = (DragWindow)dragWindows [currentWindow];
 		win.rect = rect;
-		// The whole 1000x1000 area counts as the drag handle, in window-local coordinates.
-		Rect actionRect = new Rect (0, 0, 1000, 1000);
+		// The whole window counts as the drag handle, in window-local coordinates.
+		Rect actionRect = new Rect (0, 0, rect.width, rect.height);
 		DragWindowDrag (actionRect, ref rect);
 		// Advanced only after the drag is handled, because DragWindowDrag looks up the same entry
 		// by index.
