@@ -54,19 +54,17 @@ namespace UnityEngine
 		public Shader shader;
 		public Color color = Color.white;
 		public Texture mainTexture;
-		readonly Dictionary<string, Color> m_Colors = new Dictionary<string, Color>();
 
 		public Material(string contents) { shader = new Shader(); shader.source = contents; name = "Material"; }
 		public Material(Material source)
 		{
 			shader = source.shader; color = source.color; mainTexture = source.mainTexture; name = source.name;
-			foreach (KeyValuePair<string, Color> kv in source.m_Colors) m_Colors[kv.Key] = kv.Value;
 		}
 		/// <summary>One pass per "Pass" block of the shader text.</summary>
 		public int passCount { get { return Math.Max(1, shader.source.Split(new string[] { "Pass" }, StringSplitOptions.None).Length - 1); } }
 		public bool SetPass(int pass) { GL.Record("pass", name + " " + pass); return true; }
-		public void SetColor(string propertyName, Color c) { m_Colors[propertyName] = c; if (propertyName == "_Color") color = c; }
-		public Color GetColor(string propertyName) { Color c; return m_Colors.TryGetValue(propertyName, out c) ? c : propertyName == "_Color" ? color : Color.clear; }
+		/// <summary>Only the main colour, _Color, is kept.</summary>
+		public void SetColor(string propertyName, Color c) { if (propertyName == "_Color") color = c; }
 		public override string ToString() { return name + " " + color + ((object)mainTexture == null ? "" : ", texture " + mainTexture.name); }
 		public void Lerp(Material start, Material end, float t)
 		{
@@ -142,9 +140,6 @@ namespace UnityEngine
 				return b;
 			}
 		}
-		public void RecalculateBounds() { }
-		public void RecalculateNormals() { }
-		public void Clear() { vertices = new Vector3[0]; normals = new Vector3[0]; uv = new Vector2[0]; m_SubMeshes = new List<int[]> { new int[0] }; }
 	}
 
 	public class MeshFilter : Component

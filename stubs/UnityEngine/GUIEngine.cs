@@ -39,12 +39,6 @@ namespace UnityEngine
 		public char character;
 		public int button;
 
-		public Event() { }
-		public Event(Event other)
-		{
-			type = other.type; mousePosition = other.mousePosition; delta = other.delta; mouseRay = other.mouseRay;
-			lastMouseRay = other.lastMouseRay; modifiers = other.modifiers; character = other.character; button = other.button;
-		}
 		public void Use() { type = EventType.Used; }
 		public override string ToString() { return type + " " + mousePosition; }
 	}
@@ -71,7 +65,6 @@ namespace UnityEngine
 			return Mix(Unsafe.ByteOffset(ref Unsafe.NullRef<byte>(), ref place).GetHashCode());
 		}
 		public static int Get(ref Vector3 v) { return Place(ref v); }
-		public static int Get(ref Vector2 v) { return Place(ref v); }
 		public static int Get(ref Rect r) { return Place(ref r); }
 		public static int Get(ref float v) { return Place(ref v); }
 		public static int Get(ref int v) { return Place(ref v); }
@@ -163,9 +156,7 @@ namespace UnityEngine
 		public static void Begin(int mode) { Record("begin", mode.ToString()); }
 		public static void End() { Record("end", ""); }
 		public static void Vertex3(float x, float y, float z) { Record("vertex", x + " " + y + " " + z); }
-		public static void Vertex(Vector3 v) { Vertex3(v.x, v.y, v.z); }
 		public static void MultiTexCoord2(int unit, float x, float y) { Record("texcoord", unit + " " + x + " " + y); }
-		public static void MultiTexCoord(int unit, Vector3 v) { MultiTexCoord2(unit, v.x, v.y); }
 		static Matrix4x4 s_Projection = Matrix4x4.Ortho(0, Screen.width, 0, Screen.height, -1, 100);
 		static Rect s_Viewport = new Rect(0, 0, Screen.width, Screen.height);
 		static readonly Stack<Matrix4x4> s_Stack = new Stack<Matrix4x4>();

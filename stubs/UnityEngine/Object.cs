@@ -127,9 +127,7 @@ namespace UnityEngine
 		public Renderer renderer { get { return (Renderer)GetComponent(typeof(Renderer)); } }
 		public Collider collider { get { return (Collider)GetComponent(typeof(Collider)); } }
 		public Rigidbody rigidbody { get { return (Rigidbody)GetComponent(typeof(Rigidbody)); } }
-		public Camera camera { get { return (Camera)GetComponent(typeof(Camera)); } }
 		public GUIText guiText { get { return (GUIText)GetComponent(typeof(GUIText)); } }
-		public GUITexture guiTexture { get { return (GUITexture)GetComponent(typeof(GUITexture)); } }
 		public ParticleEmitter particleEmitter { get { return (ParticleEmitter)GetComponent(typeof(ParticleEmitter)); } }
 
 		public void SendMessage(string methodName) { Messages.Send(this, methodName, null, false, SendMessageOptions.RequireReceiver); }
@@ -155,9 +153,7 @@ namespace UnityEngine
 		public Renderer renderer { get { return m_GameObject.renderer; } }
 		public Collider collider { get { return m_GameObject.collider; } }
 		public Rigidbody rigidbody { get { return m_GameObject.rigidbody; } }
-		public Camera camera { get { return m_GameObject.camera; } }
 		public GUIText guiText { get { return m_GameObject.guiText; } }
-		public GUITexture guiTexture { get { return m_GameObject.guiTexture; } }
 		public ParticleEmitter particleEmitter { get { return m_GameObject.particleEmitter; } }
 
 		/// <summary>Lets a copied component fix what it must not share with its original.</summary>
@@ -205,7 +201,7 @@ namespace UnityEngine
 	{
 		internal bool m_Awoken, m_Started;
 
-		public Coroutine StartCoroutine(IEnumerator routine) { return Scene.StartCoroutine(this, routine, null); }
+		public Coroutine StartCoroutine(IEnumerator routine) { return Scene.StartCoroutine(this, routine); }
 		public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null); }
 		public Coroutine StartCoroutine(string methodName, object value)
 		{
@@ -218,13 +214,10 @@ namespace UnityEngine
 			object[] args = m.GetParameters().Length == 1 ? new object[] { value } : null;
 			IEnumerator routine = m.Invoke(this, args) as IEnumerator;
 			if (routine == null) return null;
-			return Scene.StartCoroutine(this, routine, methodName);
+			return Scene.StartCoroutine(this, routine);
 		}
-		public void StopCoroutine(string methodName) { Scene.StopCoroutines(this, methodName); }
-		public void StopAllCoroutines() { Scene.StopCoroutines(this, null); }
 
 		public void Invoke(string methodName, float time) { Scene.Invoke(this, methodName, time); }
-		public void CancelInvoke() { Scene.CancelInvoke(this); }
 
 		public static void print(object message) { Debug.Log(message); }
 	}
@@ -238,7 +231,6 @@ namespace UnityEngine
 	{
 		internal MonoBehaviour owner;
 		internal IEnumerator routine;
-		internal string methodName;
 		internal bool done;
 		internal int lastFrame;
 		internal object waitingOn;

@@ -104,13 +104,6 @@ namespace UnityEngine
 		}
 
 		internal static bool IsLive(GameObject go) { return !go.m_IsPrefab && !go.m_Destroyed && go.active; }
-		internal static bool InScene(GameObject go) { return !go.m_IsPrefab && !go.m_Destroyed; }
-
-		/// <summary>The live objects of the scene, in creation order.</summary>
-		public static List<GameObject> Objects()
-		{
-			return s_Objects.FindAll(IsLive);
-		}
 
 		static List<MonoBehaviour> LiveBehaviours()
 		{
@@ -302,15 +295,15 @@ namespace UnityEngine
 			comp.gameObject.m_Components.Remove(comp);
 			if (comp is MonoBehaviour)
 			{
-				StopCoroutines((MonoBehaviour)comp, null);
+				StopCoroutines((MonoBehaviour)comp);
 				s_Invokes.RemoveAll(i => i.target == comp);
 			}
 		}
 
-		internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine, string methodName)
+		internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
 		{
 			Coroutine co = new Coroutine();
-			co.owner = owner; co.routine = routine; co.methodName = methodName;
+			co.owner = owner; co.routine = routine;
 			s_Coroutines.Add(co);
 			Step(co);
 			return co;
@@ -336,10 +329,10 @@ namespace UnityEngine
 				if (co.owner.gameObject == go) co.done = true;
 		}
 
-		internal static void StopCoroutines(MonoBehaviour b, string methodName)
+		internal static void StopCoroutines(MonoBehaviour b)
 		{
 			foreach (Coroutine co in s_Coroutines)
-				if (co.owner == b && (methodName == null || co.methodName == methodName)) co.done = true;
+				if (co.owner == b) co.done = true;
 		}
 
 		internal static void Invoke(MonoBehaviour b, string method, float delay)
@@ -347,7 +340,6 @@ namespace UnityEngine
 			s_Invokes.Add(new Invocation { target = b, method = method, at = Time.time + delay });
 		}
 
-		internal static void CancelInvoke(MonoBehaviour b) { s_Invokes.RemoveAll(i => i.target == b); }
 	}
 
 	/// <summary>SendMessage and BroadcastMessage by reflection, private methods included.</summary>
@@ -375,7 +367,7 @@ namespace UnityEngine
 			try
 			{
 				IEnumerator routine = m.Invoke(b, call) as IEnumerator;
-				if (routine != null) Scene.StartCoroutine(b, routine, m.Name);
+				if (routine != null) Scene.StartCoroutine(b, routine);
 			}
 			catch (TargetInvocationException e) { Debug.LogException(e.InnerException); }
 			catch (Exception e) { Debug.LogException(e); }
