@@ -36,6 +36,7 @@ public class SaveTests : IDisposable
 		run.Get<InternalFaction>("/Factions/Shas").playerStanding = 0.75f;
 		Assert.IsType<System.Collections.Hashtable>(Store.Thaw(File.OpenRead(Path.Combine(folder, "saveGame.isv"))));
 		int people = Population.instance.people.Count;
+		string total = "<th>Total</th><th>" + (haifa.farmers + haifa.industry + haifa.service + haifa.unemployed) + "</th>";
 		Person first = (Person)Population.instance.people[0];
 
 		run.Do("link End Turn", "link End Turn", "link Upgrade", "send /MapRelations/Regions/r_3 UpgradeEducation", "link Load Game");
@@ -43,6 +44,7 @@ public class SaveTests : IDisposable
 		Assert.Equal(1, haifa.infrastructure);
 		Assert.Equal(0, haifa.education);
 		Assert.Contains("<th>Infrastructure</th><td>1</td>", Run.Sidebar);
+		Assert.Contains(total, Run.Sidebar);
 		Assert.Equal(people, Population.instance.people.Count);
 		Assert.Equal(people, Population.instance.size);
 		Person loaded = (Person)Population.instance.people[0];
@@ -62,6 +64,7 @@ public class SaveTests : IDisposable
 		Assert.Equal(3, Turn.turnNumber);
 		Assert.Equal("r_3", MapManager.instance.selected.name);
 		Assert.Equal(1, next.Get<InternalRegion>("/MapRelations/Regions/r_3").infrastructure);
+		Assert.Contains(total, Run.Sidebar);
 		Assert.Equal(people, Population.instance.people.Count);
 	}
 

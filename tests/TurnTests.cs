@@ -29,6 +29,7 @@ public class TurnTests
 		run.Do("link End Turn", "link End Turn");
 		Assert.Contains("<i>Latest News</i>", Run.Sidebar);
 		int before = Population.instance.people.Count;
+		float share = 100f * Population.instance.GetPeopleByJob(Person.Job.kUnemployed).Count / before;
 		string log = run.Do("link End Turn");
 		Assert.Equal(4, Turn.turnNumber);
 		Assert.True(Sheet(run, "EventSheet").enabled);
@@ -44,6 +45,8 @@ public class TurnTests
 		Assert.Contains(">Latest News</a>", Run.Sidebar);
 		// The terrorism event logs how many it killed, in the region it names.
 		TerrorismEvent terror = (TerrorismEvent)Object.FindObjectOfType(typeof(TerrorismEvent));
+		// Its score is the unemployed share of all the people times 100.
+		Assert.Equal(share, terror.score, 3);
 		string region = System.Text.RegularExpressions.Regex.Match(terror.headline, "\\?(r_\\d+)").Groups[1].Value;
 		InternalRegion target = run.Get<InternalRegion>("/MapRelations/Regions/" + region);
 		Assert.Contains(">Terrorist Attack In " + System.Text.RegularExpressions.Regex.Match(terror.headline, "In ([^<]+)<").Groups[1].Value, sheet);

@@ -48,7 +48,8 @@ public class InternalRegion : MapRegion {
 			infrastructure = (int)value["infrastructure"];
 			education = (int)value["education"];
 
-            // Update turn costs and UI.
+            // Count the region's people into their jobs, then update turn costs and UI.
+            AssignPeople();
             MapManager.RegionChanged(this);
             UpdateGFX();
 		}
@@ -235,6 +236,7 @@ public class InternalRegion : MapRegion {
 			p.UpdateFaction(factions);
 			people.Add(p);
 		}
+		Population.instance.size = people.Count;
 		
 	}
 	/// <summary>

@@ -82,15 +82,15 @@ public class MapManager : MonoBehaviourExt, IClickHandler {
 			
 			return store;
 		}
-		// The setter applies the tables in the same order the getter writes them; each region and
-		// faction looks up its own entry by object name, so renamed objects get a null table.
+		// The setter restores the people before the regions, which count them into their jobs; each
+		// region and faction looks up its own entry by object name, so renamed objects get a null table.
 		set {
 			Turn.turnNumber = (int) value["turn"];
+			Population.instance.saveData = (Hashtable) value["population"];
 			Hashtable regionsTable = (Hashtable) value["regions"];
 			foreach (InternalRegion region in FindObjectsOfType(typeof(InternalRegion)))
 				region.saveData = (Hashtable) regionsTable[region.name];
 			
-			Population.instance.saveData = (Hashtable) value["population"];
 			PoliticalSettings.instance.saveData = (Hashtable) value["politics"];
 			Hashtable factionsTable = (Hashtable) value["factions"];
 			foreach (InternalFaction faction in FindObjectsOfType(typeof(InternalFaction)))

@@ -31,8 +31,8 @@ class Population : MonoBehaviour {
 	static private Population		s_Population;
 	
 	/// <summary>
-	/// Holds Person objects; size is kept equal to people.Count by the load setter and by
-	/// KillPeopleInRegion.
+	/// Holds Person objects; size is kept equal to people.Count by the load setter,
+	/// KillPeopleInRegion, Turn and the regions' GeneratePeople.
 	/// </summary>
 	public	ArrayList				people = new ArrayList();
 	public	int						size = 100; // total size of the population
@@ -160,6 +160,7 @@ class Population : MonoBehaviour {
 		}
 		Die();
 		Breed();
+		size = people.Count;
 	}
 	
 	[ContextMenu("Randomize")]
@@ -232,7 +233,6 @@ class Population : MonoBehaviour {
 				++(birthLeftovers[(int) p.type]);
 			}
 		}
-		// size is not updated here.
 		people = survives;
 	}
 	
