@@ -36,6 +36,8 @@ namespace Example
 			if (handler == null || type.IsAbstract) return null;
 			Application.isEditor = true;
 			GUISkin skin = (GUISkin)ScriptableObject.CreateInstance(typeof(GUISkin));
+			// The custom styles that TestTextField and LayoutFixedSize draw with, as the scene's skin asset held them.
+			skin.customStyles = new GUIStyle[] { GUISkin.MakeStyle("background", true, 0), GUISkin.MakeStyle("Category", true, 0) };
 			GUI.skin = skin;
 			StrategyScene.Make("SceneCamera", null, typeof(Camera)).tag = "MainCamera";
 			Component c = StrategyScene.Make(typeName, null, type).GetComponent(type);

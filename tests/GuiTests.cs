@@ -63,6 +63,11 @@ public class GuiTests
 	{
 		Run run = new Run("gui", "LayoutFixedSize");
 		LayoutFixedSize t = run.Get<LayoutFixedSize>("/LayoutFixedSize");
+		// The sidebar and the category cells draw with the skin's "background" and "Category".
+		string draws = run.Do("draws");
+		Assert.Contains("texture (x:0.0, y:0.0, width:206.0, height:768.0) background", draws);
+		Assert.Contains("texture (x:51.5, y:616.5, width:51.5, height:51.5) Category", draws);
+		Assert.DoesNotContain("error", draws);
 		run.Do("click 77 640");
 		Assert.Equal(1, t.selectedTool);
 		run.Do("click 100 555");

@@ -58,7 +58,11 @@ public class GUISkin : ScriptableObject
 		sliderVerticalKnob.layout.padding = new GUIStyle.OffsetRect (0, 0, 6, 6);
 	}
 
-	static GUIStyle MakeStyle (string name, bool background, int padding)
+	/// <summary>
+	/// A plain style of that name, drawn with a blank background texture of the same name if
+	/// background is set.
+	/// </summary>
+	public static GUIStyle MakeStyle (string name, bool background, int padding)
 	{
 		GUIStyle style = new GUIStyle ();
 		style.name = name;
