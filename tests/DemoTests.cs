@@ -15,7 +15,12 @@ public class DemoTests
 		DamageReceiver crate = run.Get<DamageReceiver>("/Crate");
 		Assert.Equal(80f, crate.m_HitPoints);
 		Assert.True(crate.transform.position.y > 1.5f);
-		Assert.NotNull(GameObject.Find("/Wreck(Clone)"));
+		// Each blast spares the wreck it leaves: the rocket's wreck takes the barrel's blast only.
+		System.Collections.Generic.List<float> wrecks = new System.Collections.Generic.List<float>();
+		foreach (DamageReceiver r in Object.FindObjectsOfType(typeof(DamageReceiver)))
+			if (r.name == "Wreck(Clone)") wrecks.Add(r.m_HitPoints);
+		wrecks.Sort();
+		Assert.Equal(new[] { 90f, 100f }, wrecks);
 		Assert.NotNull(GameObject.Find("/Explosion(Clone)"));
 		ParticleEmitter trail = run.Get<ParticleEmitter>("/Trail");
 		Assert.False(trail.emit);
@@ -132,11 +137,20 @@ public class DemoTests
 		Assert.Equal(5, houses.GetType(0));
 		run.Do("send /HouseEditor OnAddHouse", "send /HouseEditor OnRemoveHouse");
 		Assert.Single(houses.types);
+		// With the selected last house gone, a gizmo redraw works on the one left.
+		Assert.DoesNotContain("Exception", run.Do("send /HouseEditor OnDrawGizmosSelected"));
 		Assert.Equal(1, houses.particleEmitter.particleCount);
 		// The packed value picks the particle's band: 23 of 16 one-wide bands, in its middle.
 		Assert.Equal(16 - 23 - 0.5f, houses.particleEmitter.particles[0].energy);
 		run.Do("send /HouseEditor OnRemoveHouse");
 		Assert.Single(houses.types);
+		// A selection made on a target with more houses falls back to the first house of the next.
+		HouseBillboarder other = (HouseBillboarder)((GameObject)Object.Instantiate(houses.gameObject)).GetComponent(typeof(HouseBillboarder));
+		other.types = new int[] { 4 };
+		other.positions = new Vector3[] { Vector3.zero };
+		run.Do("send /HouseEditor OnAddHouse");
+		Assert.DoesNotContain("Exception", run.Do("send /HouseEditor SetTarget /Houses(Clone)"));
+		Assert.Equal(1, run.Get<HouseBillboardEditor>("/HouseEditor").houseType);
 	}
 
 	[Fact]

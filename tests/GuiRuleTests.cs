@@ -26,7 +26,7 @@ public class GuiRuleTests
 	{
 		Assert.Contains("GUI Error: You are pushing more cliprects than you are popping", Run.Log(() => Pass(EventType.Repaint, 0, 0, () => ClipRect.Push(new Rect(0, 0, 10, 10)))));
 		Assert.Equal("", Run.Log(() => Pass(EventType.Repaint, 0, 0, () => { GUI.PushClip(new Rect(5, 5, 10, 10)); GUI.PopClip(); })));
-		bool inside = true, outside = true;
+		bool inside = true, outside = true, left = true;
 		Vector2 local = Vector2.zero;
 		Pass(EventType.MouseDown, 120, 130, () =>
 		{
@@ -34,10 +34,13 @@ public class GuiRuleTests
 			local = Event.current.mousePosition;
 			outside = ClipRect.Push(new Rect(60, 0, 10, 10));
 			ClipRect.Pop();
+			left = ClipRect.Push(new Rect(-60, 0, 10, 10));
+			ClipRect.Pop();
 			ClipRect.Pop();
 		});
 		Assert.True(inside);
 		Assert.False(outside);
+		Assert.False(left);
 		Assert.Equal(new Vector2(20, 30), local);
 	}
 
@@ -121,8 +124,17 @@ public class GuiRuleTests
 		Assert.Equal(1f, v);
 		Pass(EventType.MouseUp, 500, 10, () => GUI.HorizontalSlider(r, ref v, 0, 1));
 		float s = 90;
-		Pass(EventType.Repaint, 0, 0, () => GUI.HorizontalScrollbar(new Rect(0, 0, 100, 16), ref s, 20, 0, 100));
+		Rect bar = new Rect(0, 0, 100, 16);
+		Pass(EventType.Repaint, 0, 0, () => GUI.HorizontalScrollbar(bar, ref s, 20, 0, 100));
 		Assert.Equal(80f, s);
+		// A press on the track pages by 0.9 of the knob, and a drag then goes on from there: 68
+		// pixels of track between the steppers over 0..100.
+		s = 0;
+		Pass(EventType.MouseDown, 60, 8, () => GUI.HorizontalScrollbar(bar, ref s, 20, 0, 100));
+		Assert.Equal(18f, s, 3);
+		Pass(EventType.MouseDrag, 70, 8, () => GUI.HorizontalScrollbar(bar, ref s, 20, 0, 100));
+		Assert.Equal(18 + 10 / 0.68f, s, 2);
+		Pass(EventType.MouseUp, 70, 8, () => GUI.HorizontalScrollbar(bar, ref s, 20, 0, 100));
 	}
 
 	[Fact]
@@ -139,18 +151,73 @@ public class GuiRuleTests
 			GUILayout.BeginFixedWindow(new Vector2(0, 500), "w");
 			minRect = GUILayout.GetRect(GUI.skin.label, "m", GUILayout.MinWidth(300));
 			GUILayout.EndWindow();
+			// A group told to stretch does so with no stretching children.
+			GUILayout.Horizontal(GUI.skin.box, GUILayout.XStretch(true));
+			GUILayout.GetRect(GUI.skin.button, "x", GUILayout.Width(20));
+			GUILayout.End();
 			maxRect = GUILayout.GetRect(GUI.skin.label, "a long caption here", GUILayout.MaxWidth(40));
 			stretched = GUILayout.GetRect(GUI.skin.label, "s");
 		};
 		Pass(EventType.Layout, 0, 0, body);
 		GUILayout.Layout();
+		Handles.draws.Clear();
 		Pass(EventType.Repaint, 0, 0, body);
 		Assert.Equal(50f, fixedRect.width);
+		Assert.Equal(Screen.width, Handles.draws.Find(d => d.text == "box").rect.width);
 		Assert.Equal(30f, fixedRect.height);
 		Assert.Equal(fixedRect.xMax + 10, second.xMin);
 		Assert.Equal(300f, minRect.width);
 		Assert.Equal(40f, maxRect.width);
 		Assert.Equal(Screen.width, stretched.width);
+	}
+
+	[Fact]
+	public void StylesPlaceImagesAndTextAsSet()
+	{
+		GUIStyle style = new GUIStyle();
+		style.normal.background = new Texture { name = "bg" };
+		GUI.Content both = new GUI.Content("text", new Texture { name = "img", width = 60, height = 14 });
+		// The image and the 28-pixel text just fit, beside or above each other: no scaling.
+		Handles.draws.Clear();
+		Pass(EventType.Repaint, 0, 0, () => style.Draw(new Rect(0, 0, 88, 14), both, false, false, false));
+		Assert.Equal(new Rect(0, 0, 88, 14), Handles.draws[0].rect);
+		Assert.Equal(new Vector2(60, 14), new Vector2(Handles.draws[1].rect.width, Handles.draws[1].rect.height));
+		style.text.imagePosition = ImagePosition.imageAbove;
+		Handles.draws.Clear();
+		Pass(EventType.Repaint, 0, 0, () => style.Draw(new Rect(0, 0, 60, 28), both, false, false, false));
+		Assert.Equal(new Vector2(60, 14), new Vector2(Handles.draws[1].rect.width, Handles.draws[1].rect.height));
+		// Text alone is moved by its offset once.
+		style.text.imagePosition = ImagePosition.textOnly;
+		style.text.xOffset = 5;
+		Handles.draws.Clear();
+		Pass(EventType.Repaint, 0, 0, () => style.Draw(new Rect(0, 0, 88, 14), both, false, false, false));
+		Assert.Equal(5f, Handles.draws[1].rect.x);
+	}
+
+	[Fact]
+	public void AnIgnoreEventWalksTheLaidOutGroupsAndWindows()
+	{
+		Rect inner = new Rect(), after = new Rect();
+		Action body = () =>
+		{
+			GUILayout.Horizontal();
+			GUILayout.Vertical();
+			GUILayout.GetRect(GUI.skin.button, "a");
+			GUILayout.End();
+			GUILayout.End();
+			GUILayout.BeginFixedWindow(new Rect(10, 400, 100, 50), "w", GUI.skin.window);
+			inner = GUILayout.GetRect(GUI.skin.label, "in");
+			GUILayout.EndWindow();
+			after = GUILayout.GetRect(GUI.skin.label, "after");
+		};
+		Pass(EventType.Layout, 0, 0, body);
+		GUILayout.Layout();
+		Pass(EventType.Repaint, 0, 0, body);
+		Rect[] painted = { inner, after };
+		Pass(EventType.Layout, 0, 0, body);
+		GUILayout.Layout();
+		Pass(EventType.Ignore, 0, 0, body);
+		Assert.Equal(painted, new[] { inner, after });
 	}
 
 	[Fact]
@@ -161,6 +228,10 @@ public class GuiRuleTests
 		Pass(EventType.MouseDown, 5, 5, () => EditorGUI.ConnectorSlotButton(r, true, new GUI.Content("slot")));
 		Pass(EventType.MouseUp, 5, 5, () => pressed = EditorGUI.ConnectorSlotButton(r, true, new GUI.Content("slot")));
 		Assert.True(pressed);
+		// A press outside does not count when the release is over the slot.
+		Pass(EventType.MouseDown, 50, 50, () => EditorGUI.ConnectorSlotButton(r, true, new GUI.Content("slot")));
+		Pass(EventType.MouseUp, 5, 5, () => pressed = EditorGUI.ConnectorSlotButton(r, true, new GUI.Content("slot")));
+		Assert.False(pressed);
 		Action body = () => EditorGUILayout.ConnectorSlotButton(false, "laid out");
 		Pass(EventType.Layout, 0, 0, body);
 		GUILayout.Layout();
@@ -175,10 +246,16 @@ public class GuiRuleTests
 			GUI.DrawIcon(new Vector2(3, 4), icon);
 			GUI.DrawTexture(new Rect(1, 2, 3, 4), icon);
 			GUI.DrawAspectTexture(icon, true);
+			GUI.DrawAspectTexture(icon, 1, true);
 		});
 		Assert.Equal(new Rect(3, 4, 16, 8), Handles.draws[0].rect);
 		Assert.Equal(new Rect(1, 2, 3, 4), Handles.draws[1].rect);
-		Assert.Equal(3, Handles.draws.Count);
+		// Zoomed in, a 2:1 texture fills the 4:3 screen's height, its sides cut off.
+		Assert.Equal(new Rect(-256, 0, 1536, 768), Handles.draws[2].rect);
+		// A square one fills its width, its top and bottom cut off.
+		Assert.Equal(-128f, Handles.draws[3].rect.y, 2);
+		Assert.Equal(1024f, Handles.draws[3].rect.height, 2);
+		Assert.Equal(4, Handles.draws.Count);
 		Handles.draws.Clear();
 		Pass(EventType.Layout, 0, 0, () => GUI.DrawIcon(Vector2.zero, icon));
 		Assert.Empty(Handles.draws);

@@ -25,6 +25,11 @@ public class GuiTests
 		log = run.Do("mouse 103 162", "down", "mouse 113 152", "up");
 		Assert.Equal(new Rect(110, 290, 150, 100), t.win3);
 		Assert.DoesNotContain("Error", log);
+		// Too low for its buttons, the laid-out window grows down from its top edge.
+		t.win3 = new Rect(110, 290, 150, 20);
+		run.Do("frames 1");
+		Assert.Equal(310f, t.win3.yMax);
+		Assert.True(t.win3.height > 20);
 	}
 
 	[Fact]
@@ -97,9 +102,11 @@ public class GuiTests
 	public class Recorder : GUIBase
 	{
 		public List<string> seen = new List<string>();
+		public List<int> buttons = new List<int>();
 		protected override bool DoGUI()
 		{
 			seen.Add(Event.current.type + " " + Event.current.modifiers);
+			buttons.Add(Event.current.button);
 			return false;
 		}
 	}
@@ -107,9 +114,11 @@ public class GuiTests
 	public class BehaviourRecorder : GUIBehaviour
 	{
 		public List<string> seen = new List<string>();
+		public List<int> buttons = new List<int>();
 		public override bool DoGUI(Event e)
 		{
 			seen.Add(e.type + " " + e.modifiers);
+			buttons.Add(e.button);
 			return false;
 		}
 	}
@@ -127,6 +136,15 @@ public class GuiTests
 		r.seen.Clear();
 		run.Do("down", "mouse 20 20");
 		Assert.Equal(new[] { "Layout None", "MouseDown None", "Repaint None", "Layout None", "MouseDrag None", "Repaint None" }, r.seen);
+		// The right button's press and drag say which button it is.
+		run.Do("up");
+		r.seen.Clear();
+		r.buttons.Clear();
+		Input.SetMouseButton(1, true);
+		run.Do("frames 1", "mouse 30 30");
+		Assert.Equal(new[] { "MouseDown None", "MouseDrag None" }, new[] { r.seen[1], r.seen[4] });
+		Assert.Equal(new[] { 1, 1 }, new[] { r.buttons[1], r.buttons[4] });
+		Input.SetMouseButton(1, false);
 
 		Run other = new Run("gui", "BehaviourRecorder");
 		BehaviourRecorder b = other.Get<BehaviourRecorder>("/BehaviourRecorder");
@@ -134,5 +152,14 @@ public class GuiTests
 		string log = other.Do("mouse 10 10", "down", "up");
 		Assert.Equal(new[] { "Layout None", "MouseMove None", "Layout None", "Repaint None", "Layout None", "MouseDown None", "Layout None", "Repaint None", "Layout None", "MouseUp None", "Layout None", "Repaint None" }, b.seen);
 		Assert.DoesNotContain("GUI Error", log);
+		// The middle button is pressed, dragged and released as the left one is, and named.
+		b.seen.Clear();
+		b.buttons.Clear();
+		Input.SetMouseButton(2, true);
+		other.Do("frames 1", "mouse 20 20");
+		Input.SetMouseButton(2, false);
+		other.Do("frames 1");
+		Assert.Equal(new[] { "MouseDown None", "MouseDrag None", "MouseUp None" }, new[] { b.seen[1], b.seen[5], b.seen[9] });
+		Assert.Equal(new[] { 2, 2, 2 }, new[] { b.buttons[1], b.buttons[5], b.buttons[9] });
 	}
 }

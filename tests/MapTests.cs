@@ -16,6 +16,9 @@ public class MapTests
 		Assert.Contains("<h1>Zone: Haifa</h1>", sidebar);
 		Assert.Contains("<th>Farmers</th><td>5</td>", sidebar);
 		Assert.Contains("<h2>Faction Status</h2>", sidebar);
+		HTMLHashtable table = new HTMLHashtable();
+		table["none"] = null;
+		Assert.Contains("<tr><th>none</th><td></td></tr>", table.html);
 		run.Do("frames 10");
 		Assert.Equal("regionSelected", Mat(run, "/landscape/Regions/r_3"));
 

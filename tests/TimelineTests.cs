@@ -74,6 +74,7 @@ public class TimelineTests
 		Run run = new Run("demo");
 		DemoTimeline door = Door(run);
 		Assert.Equal(Vector3.zero, door.GetStartPosition());
+		Assert.Equal(Vector3.zero, door.GetStartDirection());
 		door.AddState("Open");
 		door.SetStartPosition(new Vector3(1, 2, 3), "Open");
 		door.SetStartDirection(new Vector3(1, 0, 0), true, "Open");

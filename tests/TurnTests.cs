@@ -73,6 +73,10 @@ public class TurnTests
 		Assert.True(Sheet(run, "EventSheet").enabled);
 		foreach (FillerEvent f in Object.FindObjectsOfType(typeof(FillerEvent)))
 			Assert.False(string.IsNullOrEmpty(f.headline));
+		// One added later, without stories of its own, keeps the pool and refills it when it runs out.
+		FillerEvent bare = (FillerEvent)new GameObject("Bare").AddComponent(typeof(FillerEvent));
+		for (int i = 0; i < 6; i++) bare.CalcScore();
+		Assert.False(string.IsNullOrEmpty(bare.headline));
 	}
 
 	[Fact]

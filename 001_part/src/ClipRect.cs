@@ -50,22 +50,21 @@ public class ClipRect
 		}
 		
 		float xMax = screenRect.xMax + crt.physicalRect.xMin + crt.scrollOffset.x;
-		if (xMax > crt.physicalRect.xMax) {
+		if (xMax > crt.physicalRect.xMax)
 			xMax = crt.physicalRect.xMax;
-			// A rect lying wholly outside collapses to zero width instead of going negative.
-			if (xMax <= xMin) {
-				xMax = xMin;
-				handleMouse = false;
-			}
+		// A rect lying wholly outside, on either side, collapses to zero width instead of going
+		// negative.
+		if (xMax <= xMin) {
+			xMax = xMin;
+			handleMouse = false;
 		}
 		
 		float yMax = screenRect.yMax + crt.physicalRect.yMin + crt.scrollOffset.y;
-		if (yMax > crt.physicalRect.yMax) {
+		if (yMax > crt.physicalRect.yMax)
 			yMax = crt.physicalRect.yMax;
-			if (yMax <= yMin) {
-				yMax = yMin;
-				handleMouse = false;
-			}
+		if (yMax <= yMin) {
+			yMax = yMin;
+			handleMouse = false;
 		}
 		
 		Push (new Rect (xMin, yMin, 0f, 0f) {

@@ -30,8 +30,9 @@ public class Detonator : DamageReceiver  {
 		if (explosion != null)
 			InstantiateWithMovement(explosion);
 
+		GameObject wreckInstance = null;
 		if (wreck != null)
-			InstantiateWithMovement(wreck);
+			wreckInstance = InstantiateWithMovement(wreck);
 		
 		// Unity destroys the object at the end of the frame, so transform and the damage pass
 		// below still work on this call.
@@ -39,21 +40,21 @@ public class Detonator : DamageReceiver  {
 		
 		// Apply Detonation damage
 		DamageReceiver receiver = null;
-		// The prefab's DamageReceiver is the one excluded, not that of the spawned instance, so
-		// the new wreck may still be hit by this blast.
-		if ( wreck != null )
-			receiver = wreck.GetComponent(typeof(DamageReceiver)) as DamageReceiver;
+		// The spawned wreck is excluded, so this blast does not hit what it leaves behind.
+		if ( wreckInstance != null )
+			receiver = wreckInstance.GetComponent(typeof(DamageReceiver)) as DamageReceiver;
 		
 		ApplyDetonationDamage(receiver);
 	}
 	
-	private void InstantiateWithMovement(GameObject go) {
+	private GameObject InstantiateWithMovement(GameObject go) {
 		go = (GameObject)Instantiate (go, transform.position, transform.rotation);
 		if (go.rigidbody != null && this.rigidbody != null)
 		{
 			go.rigidbody.velocity = this.rigidbody.velocity;
 			go.rigidbody.angularVelocity = this.rigidbody.angularVelocity;
 		}
+		return go;
 	}
 
 	private void ApplyDetonationDamage (DamageReceiver exclude)

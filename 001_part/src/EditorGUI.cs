@@ -178,7 +178,8 @@ public class EditorGUI : GUI
 		int hash = _Hash.Get (ref value);
 		switch (GUI.evt.type) {
 		case EventType.MouseDown:
-			_Handles.hot = hash;
+			if (screenRect.Contains (GUI.evt.mousePosition))
+				_Handles.hot = hash;
 			Handles.Repaint ();
 			break;
 			

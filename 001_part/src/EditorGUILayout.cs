@@ -61,9 +61,10 @@ public static void EndDragWindow(ref Rect rect) {
         } else if (rect.height > g.maxHeight && !g.yStretch) {
             rect.height = g.maxHeight;
         }
-        // The bottom edge is saved before the height is clamped, so a clamp moves the top edge and
-        // the bottom stays fixed. Example: yMax 300, height 50 clamped to minHeight 80 lays out
-        // from 220 to 300.
+        // The top edge (yMax) is saved before the height is clamped, and the rect is moved so it
+        // stays fixed: yMax 300, height 50 clamped to minHeight 80 gives a window from 220 to 300,
+        // and the group is laid out over the same span.
+        rect.y = num - rect.height;
         g.SetVertical(num - rect.height, rect.height);
         // Each edge is rounded on its own, so both position and size end up on whole pixels.
         rect.xMin = Mathf.Round(rect.xMin);

@@ -34,12 +34,10 @@ public class FillerEvent : _Event
     /// pool is empty and reloaded.
     /// </summary>
     private static ArrayList events;
-    
-    void Awake()
-    {
-        // Every Awake resets the shared pool; the first Start with m_Events set reloads it.
-        events = null;
-    }
+    /// <summary>
+    /// The stories the pool was loaded from, so that any FillerEvent can refill it.
+    /// </summary>
+    private static Script source;
     
 	void Start()
 	{
@@ -50,7 +48,8 @@ public class FillerEvent : _Event
 	}
 	
 	private void InitEvents() {
-		var uneventimems = (ArrayList)Store.Thaw(m_Events.text);
+		if(m_Events != null) source = m_Events;
+		var uneventimems = (ArrayList)Store.Thaw(source.text);
 		events = new ArrayList();
 		// Every thawed entry must be a Hashtable, or the cast throws.
 		for(int i = 0 ; i < uneventimems.Count ; i++)
@@ -64,7 +63,7 @@ public class FillerEvent : _Event
 	
 	public override void CalcScore() {
 		score = this.scoreFactor;
-		// Refills an exhausted pool, which needs m_Events on this instance.
+		// Refills an exhausted pool from the stories it was loaded from.
 		if(events.Count == 0) InitEvents();
 		int n = UnityEngine.Random.Range(0, events.Count);
 		selected = (FillerEvent.Text)events[n];

@@ -220,12 +220,12 @@ public class GUI
 			if( windowAspect > aspect ) {
 				// Window is wider than texture
 				float v = 0.5F / aspect * windowAspect;
-				Rect uvRect = new Rect (0, (0.5F - v) * screenRect.height, screenRect.width, (0.5F + v) * screenRect.height);
+				Rect uvRect = new Rect (0, (0.5F - v) * screenRect.height, screenRect.width, 2 * v * screenRect.height);
 				DrawTexture (uvRect, _texture);
 			} else {
 				// Window is taller than texture
-				float u = 0.5F;
-				Rect uvRect = new Rect ((0.5F - u) * screenRect.width, 0, (0.5F + u) * screenRect.width, screenRect.height);
+				float u = 0.5F * aspect / windowAspect;
+				Rect uvRect = new Rect ((0.5F - u) * screenRect.width, 0, 2 * u * screenRect.width, screenRect.height);
 				DrawTexture (uvRect, _texture);
 			}
 		}
@@ -803,9 +803,9 @@ public class GUI
 				} else {
 					value = (mouseInThumb - thumb.border.vertical * 0.5f) / deltaPix + start - size * 0.5f;
 				}
-				state.dragStartPos = mouseInThumb;
-				state.dragStartValue = value;
 			}
+			state.dragStartPos = mouseInThumb;
+			state.dragStartValue = value;
 
 			_Handles.hot = id;
 			value = Mathf.Clamp (value, lstart, lend - size);

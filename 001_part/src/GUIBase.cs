@@ -81,6 +81,7 @@ public class GUIBase : MonoBehaviour
 	private bool SendMouseEvent (EventType t, int mouseButton) {
 		Event evt = new Event();
 		evt.type = t;
+		evt.button = mouseButton;
 		evt.mousePosition = Input.mousePosition;
 		evt.delta = evt.mousePosition - s_LastFrameMousePosition;
 

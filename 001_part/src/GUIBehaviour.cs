@@ -26,6 +26,7 @@ public class GUIBehaviour : MonoBehaviourExt
 	private bool SendMouseEvent( EventType t, int mouseButton)
 	{
 		Event e = new Event();
+		e.button = mouseButton;
 		e.mousePosition = Input.mousePosition;
 		e.delta = e.mousePosition - s_LastFrameMousePosition;
 		e.mouseRay = Camera.current.ScreenPointToRay(e.mousePosition);
@@ -90,7 +91,7 @@ public class GUIBehaviour : MonoBehaviourExt
 		}
 
 		//fake mouse down and up events for down and up delta buttons state
-		for (int b=0; b<2; ++b)
+		for (int b=0; b<3; ++b)
 		{
 			bool now = Input.GetMouseButton( b);
 			if( now != s_LastFrameButtons[b])

@@ -254,12 +254,15 @@ public partial class GUILayout
 		private Align align;
 		private float lastMargin;
 
+		// A group stretches across only when an option or a stretchable child asks it to.
 		public LayoutGroup () : base (0, 0, 0, 0, GUISkin.none)
 		{
+			xStretch = false;
 		}
 
 		public LayoutGroup (GUIStyle _style, LayoutOption[] options) : base (0, 0, 0, 0, _style)
 		{
+			xStretch = false;
 			if (options != null) ApplyOptions (options);
 		}
 
@@ -358,7 +361,7 @@ public partial class GUILayout
 			// the size calculated from the contents".
 			if (minWidth == 0) minWidth = minw;
 			if (maxWidth == 0) maxWidth = maxw;
-			xStretch = stretchableCount != 0;
+			xStretch |= stretchableCount != 0;
 		}
 
 		public override void SetHorizontal (float x, float width)
@@ -921,7 +924,6 @@ public partial class GUILayout
 		switch (Event.current.type)
 		{
 			case EventType.layout :
-			case EventType.ignore :
 				g = new LayoutGroup (style, options);
 				s_Windows.Add (g);
 				g.resetCoords = true;
@@ -1008,11 +1010,6 @@ public partial class GUILayout
 
 	protected static void EndLayoutGroup ()
 	{
-		switch (Event.current.type)
-		{
-			// On the ignore event the stack is left untouched.
-			case EventType.ignore : return;
-		};
 		s_LayoutGroups.Pop ();
 		s_TopLevel = (LayoutGroup)s_LayoutGroups.Peek ();
 	}

@@ -151,8 +151,6 @@ public class GUIStyle
 		if (sbox == null || sbox.background == null)
 			sbox = normal;
 
-		// overflow is not created by Layout's initialiser, so a style whose overflow was never
-		// assigned fails here.
 		if (sbox.background != null)
 			Handles.DrawGUITexture (layout.overflow.Add (screenRect), sbox.background, border.left, border.right, border.top, border.bottom, GUI.material);
 		
@@ -174,11 +172,7 @@ public class GUIStyle
 		
 		if (contents.image == null || text.imagePosition == ImagePosition.textOnly)
 		{
-			content.xMin += text.xOffset;
-			content.xMax += text.xOffset;
-			content.yMin += text.yOffset;
-			content.yMax += text.yOffset;
-			// Just draw text
+			// Just draw text; DoDrawText applies the text offsets
 			DoDrawText (content, contents.caption, 0, 0);
 		}
 		else
@@ -200,8 +194,8 @@ public class GUIStyle
 			{
 				case ImagePosition.imageLeft:
 					// Scale never exceeds 1, so images only shrink. E.g. content 100 wide, text
-					// 40, image 60 wide: (100-40)/(60+40)=0.6.
-					scale = Mathf.Min (Mathf.Min ((content.width - textLayoutSize.x) / (imageLayoutSize.x + textLayoutSize.x), content.height / imageLayoutSize.y), 1);
+					// 40, image 80 wide: (100-40)/80=0.75.
+					scale = Mathf.Min (Mathf.Min ((content.width - textLayoutSize.x) / imageLayoutSize.x, content.height / imageLayoutSize.y), 1);
 					imageLayoutSize = imageLayoutSize * scale;
 					totalW = imageLayoutSize.x + textLayoutSize.x;
 				totalH = Mathf.Max (imageLayoutSize.y, textLayoutSize.y);
@@ -209,7 +203,7 @@ public class GUIStyle
 				case ImagePosition.imageAbove:
 					// A zero image height or width divides to infinity, which the Min with 1 then
 					// absorbs.
-					scale = Mathf.Min (Mathf.Min (content.width / imageLayoutSize.x, (content.height - textLayoutSize.y) / (imageLayoutSize.y + textLayoutSize.y)), 1);
+					scale = Mathf.Min (Mathf.Min (content.width / imageLayoutSize.x, (content.height - textLayoutSize.y) / imageLayoutSize.y), 1);
 					imageLayoutSize = imageLayoutSize * scale;
 				totalW = Mathf.Max (imageLayoutSize.x, textLayoutSize.x);
 					totalH = imageLayoutSize.y + textLayoutSize.y;
@@ -423,7 +417,7 @@ public class GUIStyle
 		screenRect.yMax += scrollY;
 		
 		// Draw text
-		Handles.DrawText (screenRect, textToDraw, text.alignment, true, text.clipping);
+		Handles.DrawText (screenRect, textToDraw, text.alignment, text.wordWrap, text.clipping);
 		
 		GL.DisableScissor ();
 	}
@@ -514,7 +508,7 @@ public class GUIStyle
 	[Serializable()]
 	public class Layout
 	{
-		public OffsetRect overflow;
+		public OffsetRect overflow = new OffsetRect ();
 		public OffsetRect margin = new OffsetRect ();
 		public OffsetRect padding = new OffsetRect ();
 		public bool xStretch = true;

@@ -74,8 +74,8 @@ public class HTMLHashtable : Hashtable, IRendersHTML
 			}
 			else
 			{
-				// A null value throws here.
-				sb.Append( entry.Value.ToString());
+				// A null value gives an empty cell.
+				sb.Append( entry.Value);
 			}
 			sb.Append("</td></tr>");
 		}

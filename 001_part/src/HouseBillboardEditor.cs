@@ -25,6 +25,8 @@ public class HouseBillboardEditor : MonoBehaviour {
 		if (target.types.Length == 0) {
 			OnAddHouse();
 		}
+		// A selection made on a target with more houses falls back to the first one.
+		if (selectedHouse >= target.types.Length) selectedHouse = 0;
 		UpdatePosition();
 		houseType = target.GetType(selectedHouse);
 		houseRotation = target.GetRotation(selectedHouse);
@@ -122,6 +124,10 @@ public class HouseBillboardEditor : MonoBehaviour {
 		if (target.types.Length == 1)
 			return;
 		target.RemoveHouse(selectedHouse);
+		// The last house removed, the selection moves to the new last one; the editor moves to the
+		// selected house.
+		if (selectedHouse >= target.types.Length) selectedHouse = target.types.Length-1;
+		UpdatePosition();
 		target.BuildParticles();
 	}
 }

@@ -62,8 +62,8 @@ public class TerrorismEvent : _Event
 			
 			var ca = ra.farmers + ra.industry + ra.service + ra.unemployed;
 			var cb = rb.farmers + rb.industry + rb.service + rb.unemployed;
-			// Regions without people sort before populated ones.
-			if(ca == 0) return -1;
+			// Regions without people sort before populated ones, and equal to each other.
+			if(ca == 0) return cb == 0 ? 0 : -1;
 			if(cb == 0) return 1;
 			
 			return (((float)ra.unemployed)/ca).CompareTo(((float)rb.unemployed)/cb);

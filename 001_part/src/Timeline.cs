@@ -186,7 +186,12 @@ public abstract class Timeline : MonoBehaviour
 	// Returns the start direction at the time of leaving the
 	// timeline. Intended for seamless state shifts.
 	public Vector3 GetStartDirection(){
-		return ((TimelineSetup)GetActions(currentState)[0]).lookDirection;
+		// As in GetStartPosition, no signal yet gives the zero vector.
+		if(currentState != ""){
+			return ((TimelineSetup)GetActions(currentState)[0]).lookDirection;
+		}else{
+			return new Vector3(0,0,0);
+		}
 	}
 	
 	/* Timeline manipulation */
