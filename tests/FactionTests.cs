@@ -1,4 +1,5 @@
 using System.Collections;
+using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
@@ -95,11 +96,14 @@ public class FactionTests
 		copy.SetArrayList(a.GetArrayList());
 		Assert.Equal(0f, copy.CalcMatching(new Opinion()));
 		Assert.Equal(a.CalcMatching(a), copy.CalcMatching(a));
+		// Randomize rolls all five ordinals of an axis.
+		HashSet<int> rolled = new HashSet<int>();
 		for (int i = 0; i < 50; i++)
 		{
 			copy.Randomize();
-			Assert.True((int)copy.religious < 4 && (int)copy.nationalism < 4);
+			rolled.Add((int)copy.religious);
 		}
+		Assert.Equal(new HashSet<int> { 0, 1, 2, 3, 4 }, rolled);
 
 		DistantCountry usa = run.Get<DistantCountry>("/Countries/USA");
 		usa.religous = ReligiousStanding.ActiveSecular;

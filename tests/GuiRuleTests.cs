@@ -140,7 +140,10 @@ public class GuiRuleTests
 	[Fact]
 	public void LayoutOptionsFixStretchAndSpace()
 	{
-		Rect fixedRect = new Rect(), minRect = new Rect(), maxRect = new Rect(), stretched = new Rect(), second = new Rect();
+		Rect fixedRect = new Rect(), minRect = new Rect(), maxRect = new Rect(), stretched = new Rect(), second = new Rect(), wrapped = new Rect();
+		GUIStyle wrap = new GUIStyle();
+		wrap.text.wordWrap = true;
+		wrap.layout.padding = new GUIStyle.OffsetRect(2, 2, 2, 2);
 		Action body = () =>
 		{
 			GUILayout.Horizontal(GUILayout.Spacing(10));
@@ -150,6 +153,10 @@ public class GuiRuleTests
 			// A window with no fixed size takes its content's minimum.
 			GUILayout.BeginFixedWindow(new Vector2(0, 500), "w");
 			minRect = GUILayout.GetRect(GUI.skin.label, "m", GUILayout.MinWidth(300));
+			GUILayout.EndWindow();
+			// A wrapping label in a window of its minimum width keeps its padding and one line.
+			GUILayout.BeginFixedWindow(new Vector2(0, 300), "v");
+			wrapped = GUILayout.GetRect(wrap, "abc");
 			GUILayout.EndWindow();
 			// A group told to stretch does so with no stretching children.
 			GUILayout.Horizontal(GUI.skin.box, GUILayout.XStretch(true));
@@ -163,6 +170,7 @@ public class GuiRuleTests
 		Handles.draws.Clear();
 		Pass(EventType.Repaint, 0, 0, body);
 		Assert.Equal(50f, fixedRect.width);
+		Assert.Equal(new Vector2(25, 18), new Vector2(wrapped.width, wrapped.height));
 		Assert.Equal(Screen.width, Handles.draws.Find(d => d.text == "box").rect.width);
 		Assert.Equal(30f, fixedRect.height);
 		Assert.Equal(fixedRect.xMax + 10, second.xMin);

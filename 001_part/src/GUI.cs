@@ -569,7 +569,7 @@ public class GUI
 			result += styles.right.layout.padding.horizontal - styles.right.layout.overflow.right;
 		
 		if (total > 2)
-			result += (styles.mid.layout.padding.horizontal - styles.left.layout.overflow.horizontal) * (total-2);
+			result += (styles.mid.layout.padding.horizontal - styles.mid.layout.overflow.horizontal) * (total-2);
 		
 		return result;
 	}

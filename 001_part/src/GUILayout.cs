@@ -377,7 +377,7 @@ public partial class GUILayout
 				{
 					GUIStyle.OffsetRect m = e.margin;
 					if (e.xStretch) e.SetHorizontal (x + m.left, width - m.horizontal);
-					else e.SetHorizontal (x + m.left, Mathf.Clamp (width, e.minWidth, e.maxWidth));
+					else e.SetHorizontal (x + m.left, Mathf.Clamp (width - m.horizontal, e.minWidth, e.maxWidth));
 				}
 			}
 			// Horizontal

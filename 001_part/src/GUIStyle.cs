@@ -366,10 +366,11 @@ public class GUIStyle
 		else
 		{
 			Vector2 size = CalcContentSize (content);
-			maxWidth = size.x;
-			// Wrapping text may shrink to 32 px, or less when the content is narrower than that.
+			maxWidth = size.x + layout.padding.horizontal;
+			// Wrapping text may shrink to 32 px, or less when the content is narrower than that,
+			// plus the padding.
 			if (text.wordWrap)
-				minWidth = Mathf.Min(32, size.x);
+				minWidth = Mathf.Min(32, size.x) + layout.padding.horizontal;
 			else
 				minWidth = maxWidth;
 		}

@@ -113,14 +113,15 @@ public class HTMLHashtable : Hashtable, IRendersHTML
 				? ((DictionaryEntry) b).Key 
 				: ((DictionaryEntry) b).Value;
 			// If both sides are IComparable, their CompareTo is used, which can throw for mixed
-			// types such as an int against a string. Otherwise their ToString forms are compared.
+			// types such as an int against a string. Otherwise their ToString forms are compared,
+			// a null as the empty string.
 			if( v1 is IComparable && v2 is IComparable)
 			{
 				return dir * ((IComparable) v1).CompareTo( (IComparable) v2);
 			}
 			else
 			{
-				return dir * v1.ToString().CompareTo( v2.ToString());
+				return dir * Convert.ToString( v1).CompareTo( Convert.ToString( v2));
 			}
 		}
 	}

@@ -82,8 +82,9 @@ public class MapBorder : MonoBehaviour
            Transform otherSide = transform.parent.parent.Find(string.Format("Regions/r_{0}", 
                                                                           match.Groups["other"].Value));
 
-           this.oneSide = (MapRegion)oneSide.GetComponent(typeof(MapRegion));
-            this.otherSide = (MapRegion)otherSide.GetComponent(typeof(MapRegion));
+           // A region that is missing leaves its side null, which CalculateBorderType marks wrong.
+           this.oneSide = oneSide != null ? (MapRegion)oneSide.GetComponent(typeof(MapRegion)) : null;
+            this.otherSide = otherSide != null ? (MapRegion)otherSide.GetComponent(typeof(MapRegion)) : null;
         }
     } 
 
@@ -188,6 +189,8 @@ public class MapBorder : MonoBehaviour
             yield return 0;
         }   
 
+        // The copy made for the blend is destroyed once the target is in place.
+        Destroy(borderMesh.material);
         borderMesh.sharedMaterial = newMat;
     }
 

@@ -280,7 +280,7 @@ public class MapManager : MonoBehaviourExt, IClickHandler {
 		} else {
 			return html+"<h1>"+m_Selected.humanName+"</h1>\n" +
 				"<p>"+desc+"</p>\n" +
-				"<a class=\"more\" href=\"#\">more</a>\n";
+				"<a class=\"more\" href=\"#\">more</a>\n"+htmlFooter.text;
 		}
 	}
 

@@ -82,6 +82,8 @@ public class MapRegion : MonoBehaviourExt {
 			regionMesh.material.Lerp(oldMat, newMat, t);
 			yield return 0;
 		}
+		// The per-object copy is destroyed once the shared one is back.
+		Destroy(regionMesh.material);
 		regionMesh.sharedMaterial = newMat;
 	}
 	

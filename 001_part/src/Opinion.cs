@@ -53,11 +53,11 @@ public class Opinion : IStorable
 
     public void Randomize()
     {
-        // Integer Random.Range excludes 4, so the fifth enum ordinal is never rolled.
-        religious = (ReligiousStanding) Random.Range(0, 4);
-        milPeace = (MilPeace) Random.Range(0, 4);
-        political = (LeftRight) Random.Range(0, 4);
-        nationalism = (Nationalism) Random.Range(0, 4);
+        // Integer Random.Range excludes its max, so 5 gives all five ordinals 0 to 4.
+        religious = (ReligiousStanding) Random.Range(0, 5);
+        milPeace = (MilPeace) Random.Range(0, 5);
+        political = (LeftRight) Random.Range(0, 5);
+        nationalism = (Nationalism) Random.Range(0, 5);
     }
 
     public float CalcMatching(Opinion other)

@@ -7,10 +7,10 @@ public class TemplateParser{
 	
 	/// <summary>
 	/// Alternatives are tried in order at the current position only (\G): "${name}", then "$name",
-	/// then literal text up to the next "$", or a "$" not followed by "{" or a word character. The
-	/// escape branch is listed last, so a backslash is taken as literal text before it can match.
+	/// then literal text up to the next "$" or "\$", or a "$" not followed by "{" or a word
+	/// character, then the escape "\$", which gives a plain "$".
 	/// </summary>
-	private static Regex megaRegex = new Regex(@"\G(\${\s*(?<param>[^}]*)\s*}|\$\s*(?<param2>\w+)|(?<value>[^\$]+|\$(?!\s*[{\w]))|(?<escape>\\\$))",RegexOptions.Compiled|RegexOptions.ExplicitCapture|RegexOptions.IgnoreCase);
+	private static Regex megaRegex = new Regex(@"\G(\${\s*(?<param>[^}]*?)\s*}|\$\s*(?<param2>\w+)|(?<value>(?:[^\$\\]|\\(?!\$))+|\$(?!\s*[{\w]))|(?<escape>\\\$))",RegexOptions.Compiled|RegexOptions.ExplicitCapture|RegexOptions.IgnoreCase);
 	
 	private ArrayList template;
 	private static Hashtable internalKeys;

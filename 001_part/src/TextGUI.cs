@@ -31,6 +31,7 @@ public class TextGUI : GUI
 			case EventType.MouseUp:
 				if (_Handles.hot == id)
 				{
+					_Handles.hot = 0;
 					evt.Use ();
 				}
 				break;
@@ -59,11 +60,13 @@ public class TextGUI : GUI
 					// caret or the selection.
 					case (char)17:
 						editor.Backspace (ref str);
-						break;
+						evt.Use ();
+						return true;
 						
 					case (char)127:	// delete char (ios)
 						editor.Backspace (ref str);
-						break;
+						evt.Use ();
+						return true;
 					default:
 						Debug.Log ("unhandled character '" + evt.character + "'  code is " + (int)evt.character);
 						break;
@@ -74,7 +77,7 @@ public class TextGUI : GUI
 				style.Draw (screenRect, str, focus, id == _Handles.hot, false);
 				break;
 		}
-		// True is returned only when a character was inserted, so deletions report no change.
+		// True is returned only when a character was inserted or deleted.
 		return false;
 	}
 

@@ -290,7 +290,9 @@ namespace UnityEngine
 				s_Invokes.RemoveAll(i => i.target.gameObject == go);
 				return;
 			}
-			Component comp = (Component)o;
+			Component comp = o as Component;
+			// An asset such as a material copy is only marked destroyed.
+			if (comp == null) { o.m_Destroyed = true; return; }
 			comp.m_Destroyed = true;
 			comp.gameObject.m_Components.Remove(comp);
 			if (comp is MonoBehaviour)
