@@ -9,6 +9,9 @@ public class CPUThrottle : MonoBehaviour
 
 	public int timeLeft;
 
+	// Measures the frame's own work, from the end of the last sleep.
+	private System.Diagnostics.Stopwatch frameWork = System.Diagnostics.Stopwatch.StartNew();
+
 	public CPUThrottle()
 	{
 		___initializer();
@@ -18,8 +21,11 @@ public class CPUThrottle : MonoBehaviour
 	{
 		// Reciprocal of the last frame time, e.g. 0.08 s gives 12.
 		timeLeft = (int)(1f / Time.deltaTime);
-		// Blocks the main thread each frame; capFps 12 sleeps 83 ms. Zero capFps divides by zero.
-		Thread.Sleep((int)(1000f / capFps));
+		// Blocks the main thread for what is left of the frame; capFps 12 gives frames of 83 ms. Zero
+		// capFps divides by zero.
+		Thread.Sleep(Math.Max(0, (int)(1000f / capFps) - (int)frameWork.ElapsedMilliseconds));
+		frameWork.Reset();
+		frameWork.Start();
 	}
 
 	public void Main()
