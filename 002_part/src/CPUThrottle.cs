@@ -24,8 +24,7 @@ public class CPUThrottle : MonoBehaviour
 		// Blocks the main thread for what is left of the frame; capFps 12 gives frames of 83 ms. Zero
 		// capFps divides by zero.
 		Thread.Sleep(Math.Max(0, (int)(1000f / capFps) - (int)frameWork.ElapsedMilliseconds));
-		frameWork.Reset();
-		frameWork.Start();
+		frameWork.Restart();
 	}
 
 	public void Main()
