@@ -38,7 +38,7 @@ public class GUIStyle
 	}
 	
 	// Draw the backdrop.
-	public void Draw (Rect screenRect)                                                    // @implemented
+	public void Draw (Rect screenRect)
 	{
 		// Drawing happens only on Repaint; every other event type is ignored.
 		if (Event.current.type != EventType.Repaint)
@@ -74,7 +74,7 @@ public class GUIStyle
 	}
 
 	// Draw the backdrop with contents
-	public void Draw (Rect screenRect, GUI.Content contents, bool isHover, bool isActive, bool on)                                         // @implemented
+	public void Draw (Rect screenRect, GUI.Content contents, bool isHover, bool isActive, bool on)
 	{
 		if (Event.current.type != EventType.Repaint)
 			return;
