@@ -110,8 +110,7 @@ public class ClipRect
 	public static Rect UnClip (Rect rect)
 	{
 		ClipRect crt = (ClipRect)s_ClipRects.Peek ();
-		Rect ret = new Rect (rect.xMin + crt.scrollOffset.x + crt.physicalRect.xMin + crt.sourceOffset.x, rect.yMin + crt.scrollOffset.y + crt.physicalRect.yMin + crt.sourceOffset.y, rect.width, rect.height);
-		return ret;
+		return new Rect (rect.xMin + crt.scrollOffset.x + crt.physicalRect.xMin + crt.sourceOffset.x, rect.yMin + crt.scrollOffset.y + crt.physicalRect.yMin + crt.sourceOffset.y, rect.width, rect.height);
 	}
 	
 	public static Vector2 Clip (Vector2 absolutePos)
@@ -127,8 +126,7 @@ public class ClipRect
 	public static Rect Clip (Rect absoluteRect)
 	{
 		ClipRect crt = (ClipRect)s_ClipRects.Peek ();
-		Rect ret = new Rect (absoluteRect.xMin - crt.scrollOffset.x - crt.physicalRect.xMin - crt.sourceOffset.x, absoluteRect.yMin - crt.scrollOffset.y - crt.physicalRect.yMin - crt.sourceOffset.y, absoluteRect.width, absoluteRect.height);
-		return ret;
+		return new Rect (absoluteRect.xMin - crt.scrollOffset.x - crt.physicalRect.xMin - crt.sourceOffset.x, absoluteRect.yMin - crt.scrollOffset.y - crt.physicalRect.yMin - crt.sourceOffset.y, absoluteRect.width, absoluteRect.height);
 	}
 	
 	public static void Reapply ()

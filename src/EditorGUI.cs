@@ -144,18 +144,11 @@ public class EditorGUI : GUI
 			break;
 		case EventType.MouseDrag:
 			if (_Handles.hot == win.hash) {
-				Vector2 player;
-				Vector2 mousePosition = GUI.evt.mousePosition;
-				player = new Vector2 (mousePosition.x, GUI.evt.mousePosition.y);
-				Vector2 deltas = player - dragBase;
+				Vector2 deltas = GUI.evt.mousePosition - dragBase;
 				Rect movedRect = new Rect (win.rect.xMin + deltas.x, win.rect.yMin + deltas.y, win.rect.width, win.rect.height);
-				Rect rect2 = movedRect;
-				{
-					Rect rect3 = rect2;
-					win.rect = rect3;
-					windowRect = rect3;
-					GUI.evt.Use ();
-				}
+				win.rect = movedRect;
+				windowRect = movedRect;
+				GUI.evt.Use ();
 			}
 			break;
 		case EventType.MouseUp:if (_Handles.hot == win.hash) {

@@ -44,28 +44,27 @@ public static void EndDragWindow(ref Rect rect) {
         // called in pairs.
         GUILayout.s_TopLevel = GUILayout.s_LayoutGroups.Peek() as GUILayout.LayoutGroup;
 
-        GUILayout.LayoutGroup g = group as GUILayout.LayoutGroup;
-        g.CalcWidth();
-        if (rect.width < g.minWidth) {
-            rect.width = g.minWidth;
-        } else if (rect.width > g.maxWidth && !g.xStretch) {
-            rect.width = g.maxWidth;
+        group.CalcWidth();
+        if (rect.width < group.minWidth) {
+            rect.width = group.minWidth;
+        } else if (rect.width > group.maxWidth && !group.xStretch) {
+            rect.width = group.maxWidth;
         }
 
-        g.SetHorizontal(rect.xMin, rect.width);
+        group.SetHorizontal(rect.xMin, rect.width);
 
-        g.CalcHeight();
-        float num = rect.yMax;
-        if (rect.height < g.minHeight) {
-            rect.height = g.minHeight;
-        } else if (rect.height > g.maxHeight && !g.yStretch) {
-            rect.height = g.maxHeight;
+        group.CalcHeight();
+        float top = rect.yMax;
+        if (rect.height < group.minHeight) {
+            rect.height = group.minHeight;
+        } else if (rect.height > group.maxHeight && !group.yStretch) {
+            rect.height = group.maxHeight;
         }
         // The top edge (yMax) is saved before the height is clamped, and the rect is moved so it
         // stays fixed: yMax 300, height 50 clamped to minHeight 80 gives a window from 220 to 300,
         // and the group is laid out over the same span.
-        rect.y = num - rect.height;
-        g.SetVertical(num - rect.height, rect.height);
+        rect.y = top - rect.height;
+        group.SetVertical(top - rect.height, rect.height);
         // Each edge is rounded on its own, so both position and size end up on whole pixels.
         rect.xMin = Mathf.Round(rect.xMin);
         rect.yMin = Mathf.Round(rect.yMin);

@@ -14,10 +14,8 @@ public class FriendlyFactionItem : MonoBehaviour
     	
     	// Renderer.material returns a per-renderer copy, so this tint leaves other items
     	// unchanged.
-    	var res = bar.material;
     	// Standing sets the bar alpha, so values outside 0 to 1 fall outside normal opacity.
-    	var res2 = new Color(0.5f, 1f, 0f, faction.playerStanding);
-    	res.color = res2;
+    	bar.material.color = new Color(0.5f, 1f, 0f, faction.playerStanding);
     	
     	factionName.text = faction.factionName;
     }

@@ -232,9 +232,8 @@ public class GUI
 	}
 
 	public static void Begin (Event e) {
-		Event inst = e;
 		Event.current = e;
-		evt = inst;
+		evt = e;
 		tooltip = "";
 	
 		// The texture material pass is set up front so drawing in this pass starts with a known

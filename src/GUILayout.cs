@@ -842,7 +842,7 @@ public partial class GUILayout
 
 	public static void Horizontal (GUIStyle style, params LayoutOption[] options)
 	{
-		LayoutGroup i = (LayoutGroup)BeginLayoutGroup (style, options, typeof (LayoutGroup));
+		LayoutGroup i = BeginLayoutGroup (style, options, typeof (LayoutGroup));
 		// Groups are vertical by default. This is set on every event because the group is only
 		// created on the layout event.
 		i.isVertical = false;
@@ -857,7 +857,7 @@ public partial class GUILayout
 
 	public static void Vertical (GUIStyle style, params LayoutOption[] options)
 	{
-		LayoutGroup i = (LayoutGroup)BeginLayoutGroup (style, options, typeof (LayoutGroup));
+		LayoutGroup i = BeginLayoutGroup (style, options, typeof (LayoutGroup));
 		if (Event.current.type == EventType.repaint && style != GUISkin.none)
 			style.Draw (i.rect);
 	}

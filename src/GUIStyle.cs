@@ -360,8 +360,7 @@ public class GUIStyle
 		if (this.layout.width != 0)
 		{
 			// Lock width to exactly wanted value
-			float width = this.layout.width;
-			minWidth = maxWidth = width;
+			minWidth = maxWidth = this.layout.width;
 		}
 		else
 		{
@@ -398,8 +397,6 @@ public class GUIStyle
 		if (Event.current.type != EventType.Repaint)
 			return;
 
-		Text text = this.text;
-		
 		text.Select ();
 
 		// Offset with text.offset
@@ -491,8 +488,7 @@ public class GUIStyle
 		/// </summary>
 		public Rect Add (Rect r)
 		{
-			Rect temp = new Rect (r.xMin - left, r.yMin - bottom, r.width + left + right, r.height + top + bottom);
-			return temp;
+			return new Rect (r.xMin - left, r.yMin - bottom, r.width + left + right, r.height + top + bottom);
 		}
 
 		/// <summary>
@@ -500,8 +496,7 @@ public class GUIStyle
 		/// </summary>
 		public Rect Remove (Rect r)
 		{
-			Rect temp = new Rect (r.xMin + left, r.yMin + bottom, r.width - horizontal, r.height - vertical);
-			return temp;
+			return new Rect (r.xMin + left, r.yMin + bottom, r.width - horizontal, r.height - vertical);
 		}
 	}
 	#endregion

@@ -16,15 +16,13 @@ public class HTMLStressTester : MonoBehaviour
 
 	public void Update()
 	{
-		HTMLTexture hTMLTexture = t;
-		string arg = "æøåÆØÅ=";
-		int num = c;
+		int shown = c;
 		// The value before incrementing is shown; checked throws once the counter passes
 		// int.MaxValue.
-		c = checked(num + 1);
+		c = checked(shown + 1);
 		// New markup every frame, so the texture must re-render the entity, line break and growing
 		// number each time.
-		hTMLTexture.html = RuntimeServices.op_Addition(RuntimeServices.op_Addition(arg, (object)num), "&lt;<br>");
+		t.html = RuntimeServices.op_Addition(RuntimeServices.op_Addition("æøåÆØÅ=", shown), "&lt;<br>");
 	}
 
 	public void Main()

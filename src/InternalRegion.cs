@@ -293,8 +293,7 @@ public class InternalRegion : MapRegion {
 	/// Determines the amount of income for this region given its multipliers.
 	/// </summary>
 	public int CalcIncome() {
-		var tot = m_Farmers * m_PerFarmerIncome + m_Industry * m_PerIndustryIncome + m_Service * m_PerServiceIncome;
-		return tot;
+		return m_Farmers * m_PerFarmerIncome + m_Industry * m_PerIndustryIncome + m_Service * m_PerServiceIncome;
 	}
 
 	/// <summary>

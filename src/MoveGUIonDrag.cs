@@ -15,8 +15,8 @@ public class MoveGUIonDrag : MonoBehaviour
 	public Vector3 GetMouseInScreen()
 	{
 		Vector3 position = Input.mousePosition;
-		position.x = position.x / (float)Screen.width;
-		position.y = position.y / (float)Screen.height;
+		position.x = position.x / Screen.width;
+		position.y = position.y / Screen.height;
 		return position;
 	}
 

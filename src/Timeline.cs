@@ -178,8 +178,7 @@ public abstract class Timeline : MonoBehaviour
 		if(currentState != ""){
 			return ((TimelineSetup)GetActions(currentState)[0]).startPosition;
 		}else{
-			Vector3 v = new Vector3(0,0,0);
-			return v;
+			return new Vector3(0,0,0);
 		}
 	}
 	
