@@ -115,10 +115,10 @@ public class GUIBase : MonoBehaviour
 	{
 		int modifiers = 0;
 		// Bits are shift 1, ctrl 2, alt 4, cmd 8, so shift plus alt gives 5.
-		modifiers |= (Input.GetKey ("right shift") || Input.GetKey ("left shift")) ? 1 : 0;
-		modifiers |= (Input.GetKey ("right ctrl") || Input.GetKey ("left ctrl")) ? 2 : 0;
-		modifiers |= (Input.GetKey ("right alt") || Input.GetKey ("left alt")) ? 4 : 0;
-		modifiers |= (Input.GetKey ("right cmd") || Input.GetKey ("left cmd")) ? 8 : 0;
+		modifiers |= (Input.GetKey ("right shift") || Input.GetKey ("left shift")) ? (int)Modifiers.Shift : 0;
+		modifiers |= (Input.GetKey ("right ctrl") || Input.GetKey ("left ctrl")) ? (int)Modifiers.Control : 0;
+		modifiers |= (Input.GetKey ("right alt") || Input.GetKey ("left alt")) ? (int)Modifiers.Alt : 0;
+		modifiers |= (Input.GetKey ("right cmd") || Input.GetKey ("left cmd")) ? (int)Modifiers.Command : 0;
 		e.modifiers = (Modifiers)modifiers;
 	}
 	

@@ -311,7 +311,7 @@ public class InternalRegion : MapRegion {
 
 		int maxWorks = 10;
         // Education never exceeds 2, so this multiplier is always 1 in practice.
-        int incomeMulti = education <= 2 ? 1 : 2;
+        int incomeMulti = education <= kMaxEducation ? 1 : 2;
         var maxIndustrySlot = maxWorks / incomeMulti;
 		// Goods income is multiplied by infrastructure tier and an education multiplier.
         m_PerIndustryIncome = infrastructure * incomeMulti + 1;

@@ -122,9 +122,9 @@ public class MapClicker : MonoBehaviour, IClickHandler
 
         foreach (Camera camera in Camera.allCameras)
         {
-            // Layer 10 is taken as the GUI layer; a camera on any other layer drawing to the map's
-            // target at greater depth counts as covering the map.
-            if (camera.gameObject.layer == 10)
+            // A camera on the GUI layer is the GUI camera; one on any other layer drawing to the
+            // map's target at greater depth counts as covering the map.
+            if (camera.gameObject.layer == (int)GOLayer.kGui)
                 guiCamera = camera;
             else if (camera.targetTexture == mapCamera.targetTexture &&
                      camera.depth > mapCamera.depth)

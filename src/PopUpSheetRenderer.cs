@@ -95,8 +95,9 @@ public class PopUpSheetRenderer : MonoBehaviourExt {
 		d["currenttitle"] = s.options[last].title;
 		d["currentdesc"] = s.options[last].Paragraphs2Html();
 		
-		// The upper neighbour stops at 4, which assumes exactly five options per sub-sheet.
-		if (last < 4) {
+		// The upper neighbour stops at the highest level, which assumes exactly five options per
+		// sub-sheet.
+		if (last < (int)PoliticalLevel.Max) {
 			d["moretitle"] = s.options[last+1].title;
 			d["moredesc"] = s.options[last+1].Paragraphs2Html();
 		}

@@ -201,7 +201,7 @@ class Population : MonoBehaviour {
 				if (p.type == Person.Type.kPalArab) {
 					// Inverts the occupation level onto the 0 to 4 scale, so 0 maps to 4 and 4
 					// maps to 0.
-					p.opinion.milPeace = (MilPeace) (4 - (int) PoliticalSettings.instance.occupation);
+					p.opinion.milPeace = (MilPeace) ((int) PoliticalLevel.Max - (int) PoliticalSettings.instance.occupation);
 				}
 				// they take on the demographics of those breeding
 				people.Add(p);

@@ -37,7 +37,7 @@ public struct DomInfo : IRendersHTML {
   "  <tr><th>Infrastructure</th><td>" + m_Region.infrastructure + "</td><td>" + m_Region.infrastructureUpkeep + "</td><td>";
 
             // Infrastructure upgrades are offered only below level 3; education only below 2.
-            if (m_Region.infrastructure < 3) {
+            if (m_Region.infrastructure < InternalRegion.kMaxInfrastructure) {
                 // The link target comes from the region's URLForMessage, so the panel's link
                 // handler sends the named message back to the region.
                 s += "<a href=\"" + m_Region.URLForMessage("UpgradeInfrastructure") + "\">Upgrade</a>\n";
@@ -49,7 +49,7 @@ public struct DomInfo : IRendersHTML {
             s += "</td></tr>\n" +
                 "<tr><th>Education</th><td>" + m_Region.education + "</td><td>" + m_Region.educationUpkeep + "</td><td>";
 
-            if (m_Region.education < 2) {
+            if (m_Region.education < InternalRegion.kMaxEducation) {
                 s += "<a href=\"" + m_Region.URLForMessage("UpgradeEducation") + "\">Upgrade</a>\n";
             }
             else {
