@@ -40,8 +40,8 @@ public class EventMgr : MonoBehaviour
 	}
 
 	public void CalcScores() {
-		UnityEngine.Object[] uneventimems = FindObjectsOfType(typeof(_Event));
-		foreach(_Event e in uneventimems) {
+		UnityEngine.Object[] events = FindObjectsOfType(typeof(_Event));
+		foreach(_Event e in events) {
 			e.CalcScore();
 		}
 		hasNews = true;

@@ -49,11 +49,11 @@ public class FillerEvent : _Event
 	
 	private void InitEvents() {
 		if(m_Events != null) source = m_Events;
-		var uneventimems = (ArrayList)Store.Thaw(source.text);
+		var stories = (ArrayList)Store.Thaw(source.text);
 		events = new ArrayList();
 		// Every thawed entry must be a Hashtable, or the cast throws.
-		for(int i = 0 ; i < uneventimems.Count ; i++)
-			events.Add((Text)(Hashtable)uneventimems[i]);
+		for(int i = 0 ; i < stories.Count ; i++)
+			events.Add((Text)(Hashtable)stories[i]);
 	}
 	
 	private FillerEvent.Text selected;
