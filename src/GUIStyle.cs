@@ -534,13 +534,13 @@ public class GUIStyle
 		/// </summary>
 		public GUIStyle.Text Get (Font _default)
 		{
-			GUIStyle.Text obj = new GUIStyle.Text ();
-			obj.font = (font != null) ? font : _default;
-			obj.alignment = alignment;
-			obj.xOffset = xOffset;
-			obj.yOffset = yOffset;
+			GUIStyle.Text copy = new GUIStyle.Text ();
+			copy.font = (font != null) ? font : _default;
+			copy.alignment = alignment;
+			copy.xOffset = xOffset;
+			copy.yOffset = yOffset;
 
-			return obj;
+			return copy;
 		}
 
 		/// <summary>
